@@ -1,0 +1,3 @@
+internal class AchievementService : Singleton<AchievementService>
+{
+}

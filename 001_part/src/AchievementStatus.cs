@@ -1,0 +1,9 @@
+/// <summary>
+/// Defines the status of an achievement.
+/// </summary>
+public enum AchievementStatus
+{
+    Completed = 0,
+    Canceled = 1,
+    NotStarted = 2
+}

@@ -1,0 +1,5 @@
+using JsonFx.Json;
+
+internal class ChallengeService : Singleton<ChallengeService>
+{
+}

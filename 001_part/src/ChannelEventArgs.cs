@@ -1,0 +1,4 @@
+public class ChannelEventArgs
+{
+       public bool Success;
+}

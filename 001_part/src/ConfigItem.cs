@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ConfigItem
+{
+    public bool Initialized = false;
+
+    public string BasePostURL = "";
+    public string BaseGetURL = "";
+    public string HostURL = "";
+}

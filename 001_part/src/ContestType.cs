@@ -1,0 +1,6 @@
+public enum ContestType
+{
+    Private = 0,
+    Public = 1,
+    Tournament = 2
+}

@@ -1,0 +1,6 @@
+public class JsonResponse
+{
+    public string Status;
+    public string ErrorDescription;
+    public string Data;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal class SaveGameService<T> : Singleton<UserProfile>
+{
+    ServerChannel<T> serverChannel;
+}

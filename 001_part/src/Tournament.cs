@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class Tournament
+{
+    private long ID;
+    private List<ContestItem> contests;
+}

@@ -1,0 +1,7 @@
+public enum JumpFilter
+{
+    Flatten,
+    Linear,
+    Sine,
+    Exp
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class MainMenuDialog : AbstractDialog 
+{
+	Rect LoadingRect = new Rect(10, 50, 200, 30);
+	
+	public MainMenuDialog(GUISkin skin) : base(skin)
+	{
+	}
+	
+	public override void OnGUI()
+	{
+		if (Application.isLoadingLevel)
+		{
+			GUI.Label(LoadingRect, "Loading...");
+		}
+		else
+		{
+            GUILayout.BeginVertical();
+			if (GUILayout.Button("Career"))
+	        {
+	            
+	        }
+	        GUILayout.Button("Arcade");
+	        GUILayout.Button("Online contests");
+	        GUILayout.Button("Highscores");
+	        GUILayout.Button("Options");
+	        GUILayout.Button("About");
+            GUILayout.EndVertical();
+		}
+	}
+}

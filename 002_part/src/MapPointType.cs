@@ -1,0 +1,8 @@
+public enum MapPointType
+{
+	Lift,
+	Scooter,
+	Helicopter,
+	Hidden,
+	Store
+}

@@ -1,0 +1,8 @@
+public enum MissionState
+{
+    New,
+    Ongoing,
+    Completed,
+    Failed,
+    Aborted
+}

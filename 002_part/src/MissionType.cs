@@ -1,0 +1,9 @@
+public enum MissionType
+{
+    TrickAttack,
+    JumpTrickAttack,
+    PerformTrick,
+    Photoshoot,
+    TimeTrial,
+    Race
+}

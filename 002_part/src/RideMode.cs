@@ -1,0 +1,6 @@
+public enum RideMode
+{
+    FreeRide,
+    Mission,
+    Race
+}

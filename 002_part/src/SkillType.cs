@@ -1,0 +1,8 @@
+public enum SkillType
+{
+    Speed,
+    Rotation,
+    Jump,
+    Boost,
+    Snowballs
+}

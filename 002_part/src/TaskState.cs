@@ -1,0 +1,6 @@
+public enum TaskState
+{
+    Failed,
+    Pending,
+    Completed
+}

@@ -1,0 +1,12 @@
+public enum TaskType
+{
+    Score,
+    Jump,
+    Destination,
+    Trick,
+    JumpAirTime,
+    TotalAirTime,
+    Course,
+    Spin,
+    Custom
+}

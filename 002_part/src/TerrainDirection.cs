@@ -1,0 +1,5 @@
+public enum TerrainDirection
+{
+    Vertical,
+    Horizontal
+}

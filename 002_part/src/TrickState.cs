@@ -1,0 +1,10 @@
+public enum TrickState
+{
+	Air,
+	Shifty,
+	Indie,
+	Method,
+	TailGrab,
+	NoseGrab,
+	Rail
+}

@@ -1,0 +1,8 @@
+public enum TrickWheel
+{
+	Up,
+	Right,
+	Down,
+	Left,
+	Center
+}
