@@ -35,7 +35,7 @@ public class GameEvents
         }
     }
 
-    public static void SendEvent(string method, UnityEngine.Object val)
+    public static void SendEvent(string method, UnityEngine.Object val = null)
     {
         System.Collections.Generic.List<UnityEngine.GameObject> leaveList = new System.Collections.Generic.List<UnityEngine.GameObject>();
         foreach (UnityEngine.GameObject l in GameEvents.Instance.listeners)

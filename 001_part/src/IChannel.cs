@@ -1,6 +1,5 @@
 using System.Collections;
 
-public enum ChannelType { Server, Prefs, Cookie, WebPlayerPrefs }
 
 public abstract class IChannel<T> 
 {

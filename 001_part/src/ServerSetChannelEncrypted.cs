@@ -53,4 +53,14 @@ public class ServerSetChannelEncrypted<T> : IChannel<T>
             }
         }
     }    
+
+    public override IEnumerator Load()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public override IEnumerator Save(T item)
+    {
+        throw new System.NotImplementedException();
+    }
 }

@@ -244,7 +244,7 @@ public class SnowboardAnimations : MonoBehaviour {
 
 	void HandleJumping()
 	{
-		if (sc.Jump.state == JumpState.PreparingLanding &&  sc.Jump.CurrentTrick.Trick == Trick.LandTrick)
+		if (sc.Jump.state == JumpState.PreparingLanding &&  sc.Jump.CurrentTrick.Trick == TrickState.LandTrick)
 		{
 			// Handle Leaning during the preparation phase
 		
@@ -259,7 +259,7 @@ public class SnowboardAnimations : MonoBehaviour {
 		}
 		else if (sc.Jump.IsJumping)
 		{
-			if (sc.Jump.NextTrickState == Trick.None)
+			if (sc.Jump.NextTrickState == TrickState.None)
 				HandleRotations();
 			else 
 				HandleGrabs();

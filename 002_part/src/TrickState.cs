@@ -6,5 +6,7 @@ public enum TrickState
 	Method,
 	TailGrab,
 	NoseGrab,
-	Rail
+	Rail,
+	None,
+	LandTrick
 }

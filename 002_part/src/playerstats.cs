@@ -130,13 +130,13 @@ public class PlayerStats
 
 		GetTrickState(TrickState.Rail).SetProgress(0.01f);
 		
-		Tricks.Add(TrickStats[TrickState.Air]);                 
-		Tricks.Add(TrickStats[TrickState.Indie]);               
-		Tricks.Add(TrickStats[TrickState.Method]);              
-		Tricks.Add(TrickStats[TrickState.NoseGrab]);            
-		Tricks.Add(TrickStats[TrickState.Shifty]);              
-		Tricks.Add(TrickStats[TrickState.TailGrab]);            
-		Tricks.Add(TrickStats[TrickState.Rail]);
+		Tricks.Add((TrickStats)TrickStats[TrickState.Air]);                 
+		Tricks.Add((TrickStats)TrickStats[TrickState.Indie]);               
+		Tricks.Add((TrickStats)TrickStats[TrickState.Method]);              
+		Tricks.Add((TrickStats)TrickStats[TrickState.NoseGrab]);            
+		Tricks.Add((TrickStats)TrickStats[TrickState.Shifty]);              
+		Tricks.Add((TrickStats)TrickStats[TrickState.TailGrab]);            
+		Tricks.Add((TrickStats)TrickStats[TrickState.Rail]);
 		
 		SetupTricks();
 		

@@ -1,0 +1,40 @@
+// The stand-in for the portal server the framework talks to: the console entry point.
+// Usage: PortalServer [port]   (default 5080); runs until stdin closes or Ctrl+C.
+using System;
+using System.Threading;
+
+internal static class Program
+{
+    private static int Main(string[] args)
+    {
+        int port = 5080;
+        if (args.Length > 0 && !int.TryParse(args[0], out port))
+        {
+            Console.Error.WriteLine("usage: PortalServer [port]");
+            return 2;
+        }
+
+        var server = new PortalServer(port);
+        server.Start();
+        Console.WriteLine("Portal server on " + server.BaseURL);
+
+        var done = new ManualResetEventSlim(false);
+        Console.CancelKeyPress += (sender, e) => { e.Cancel = true; done.Set(); };
+        var stdinWatcher = new Thread(() =>
+        {
+            try
+            {
+                while (Console.In.ReadLine() != null) { }
+            }
+            catch (Exception) { }
+            done.Set();
+        });
+        stdinWatcher.IsBackground = true;
+        stdinWatcher.Start();
+
+        done.Wait();
+        server.Stop();
+        Console.WriteLine("Portal server stopped");
+        return 0;
+    }
+}
