@@ -19,7 +19,7 @@ public class MainMenuDialog : AbstractDialog
             GUILayout.BeginVertical();
 			if (GUILayout.Button("Career"))
 	        {
-	            
+	            SceneManager.LoadScene(Game.MainScene);
 	        }
 	        GUILayout.Button("Arcade");
 	        GUILayout.Button("Online contests");

@@ -101,6 +101,7 @@ public class Mission : DialogManager
                 }
                 missionData.UserData.BestScore = rideState.CurrentRide.TotalScore;
                 missionData.UserData.State = MissionState.Completed;
+                missionData.UserData.Completed = true;
                 if (Game.InstanceGame != null)
                 {
                     Game.InstanceGame.Save();

@@ -15,7 +15,15 @@ internal static class Program
         }
 
         var server = new PortalServer(port);
-        server.Start();
+        try
+        {
+            server.Start();
+        }
+        catch (Exception ex)
+        {
+            Console.Error.WriteLine("Portal server could not listen on " + server.BaseURL + ": " + ex.Message);
+            return 1;
+        }
         Console.WriteLine("Portal server on " + server.BaseURL);
 
         var done = new ManualResetEventSlim(false);

@@ -96,7 +96,7 @@ namespace UnityEngine
 
         static string Describe(GUIContent content, GUIStyle style)
         {
-            if (!string.IsNullOrEmpty(content.text)) return content.text;
+            if (!string.IsNullOrEmpty(content.text)) return content.text + (content.image != null ? " (" + content.image.name + ")" : "");
             if (!string.IsNullOrEmpty(content.tooltip)) return content.tooltip;
             if (content.image != null) return "(" + content.image.name + ")";
             return style != null ? style.name : string.Empty;
