@@ -168,7 +168,7 @@ public static class Scenes
             trigger.tag = "Gate";
             trigger.layer = 9;
             trigger.AddComponent<MeshRenderer>();
-            Box(trigger, new Vector3(30, 8, 1), true).center = new Vector3(0, 4, 0);
+            Box(trigger, new Vector3(8, 8, 1), true).center = new Vector3(0, 4, 0);
             trigger.AddComponent<Gate>().IsEndZone = name == "Course1" && i == gates.Length - 1;
         }
     }
