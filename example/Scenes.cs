@@ -147,14 +147,18 @@ public static class Scenes
         flat.layer = 8;
         Box(flat, new Vector3(300, 2, 400), false);
 
-        GameObject terrain = Obj("Terrain");
-        TerrainData data = new TerrainData { name = "MountainData", size = new Vector3(1000, 800, 1000), alphamapLayers = 2 };
-        float[,,] snow = new float[data.alphamapHeight, data.alphamapWidth, 2];
-        for (int y = 0; y < data.alphamapHeight; y++)
-            for (int x = 0; x < data.alphamapWidth; x++) snow[y, x, 1] = 1f;
-        data.SetAlphamaps(0, 0, snow);
-        terrain.AddComponent<Terrain>().terrainData = data;
-        terrain.AddComponent<TerrainCollider>();
+        // The mountain's terrain, all snow, and its neighbour to the east.
+        foreach (var tile in new[] { ("Terrain", 0f), ("TerrainEast", 1000f) })
+        {
+            GameObject terrain = Obj(tile.Item1, new Vector3(tile.Item2, 0, 0));
+            TerrainData data = new TerrainData { name = tile.Item1 + "Data", size = new Vector3(1000, 800, 1000), alphamapLayers = 2 };
+            float[,,] snow = new float[data.alphamapHeight, data.alphamapWidth, 2];
+            for (int y = 0; y < data.alphamapHeight; y++)
+                for (int x = 0; x < data.alphamapWidth; x++) snow[y, x, 1] = 1f;
+            data.SetAlphamaps(0, 0, snow);
+            terrain.AddComponent<Terrain>().terrainData = data;
+            terrain.AddComponent<TerrainCollider>();
+        }
     }
 
     static void BuildCourse(string name, float[] gates)

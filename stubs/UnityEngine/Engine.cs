@@ -246,6 +246,7 @@ namespace UnityEngine
                     {
                         object value = f.GetValue(from);
                         if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
+                        if (value is Material m) value = new Material { name = m.name, color = m.color, mainTexture = m.mainTexture };
                         f.SetValue(pair.Value, value);
                     }
                 }
