@@ -10,7 +10,7 @@ using Xunit;
 public static class World
 {
     /// <summary>A fresh engine, fresh game managers and an empty working folder, then the scene loaded.</summary>
-    public static void Start(string scene)
+    public static void Start(string scene, bool webPlayer = false, bool keepPrefs = false)
     {
         Engine.Reset();
         foreach (Type type in new[] { typeof(PlayerManager), typeof(MissionManager), typeof(MapManager) })
@@ -20,8 +20,8 @@ public static class World
         RideStateManager.IsInEndZone = false;
         RideStateManager.IsGamePaused = false;
         GameHUD.TrickString = string.Empty;
-        Application.isWebPlayer = false;
-        PlayerPrefs.DeleteAll();
+        Application.isWebPlayer = webPlayer;
+        if (!keepPrefs) PlayerPrefs.DeleteAll();
         string folder = Path.Combine(Path.GetTempPath(), "snowboard-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         Directory.SetCurrentDirectory(folder);
