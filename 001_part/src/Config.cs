@@ -55,7 +55,7 @@ public class Config : Singleton<Config>
         if (!channel.Ongoing)
         {
             Debug.Log("Loading Config");
-            yield return new WaitForSeconds(1);
+            yield return GameBase.StartCoroutine(channel.GetDataAsync(GameBase.ConfigURL));
         }
     }
 

@@ -41,6 +41,7 @@ public class ServerChannel<T> : IChannel<T>
     public IEnumerator Load(string url)
     {
         Start();
+        Data = default(T);
 
         Debug.Log("Started get");
         WWW www = new WWW(url);

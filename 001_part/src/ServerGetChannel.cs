@@ -38,6 +38,7 @@ public class ServerGetChannel : IChannel<string>
                 Response = new JsonResponse();
             Response.Status = "Error";
             Response.ErrorDescription = www.error;
+            Completed(false);
         }
         else
         {

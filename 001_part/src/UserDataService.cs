@@ -2,8 +2,8 @@ using UnityEngine;
 
 internal class UserDataService
 {
-    ServerGetChannelEncrypted<UserLevelItem> getUserLevelChannel = new ServerGetChannelEncrypted<UserLevelItem>();
-    ServerGetChannelEncrypted<UserGameItem> getUserGameChannel = new ServerGetChannelEncrypted<UserGameItem>();
+    public ServerGetChannelEncrypted<UserLevelItem> getUserLevelChannel = new ServerGetChannelEncrypted<UserLevelItem>();
+    public ServerGetChannelEncrypted<UserGameItem> getUserGameChannel = new ServerGetChannelEncrypted<UserGameItem>();
     
     ServerSetChannelEncrypted<UserLevelItem> setUserLevelChannel = new ServerSetChannelEncrypted<UserLevelItem>();
     ServerSetChannelEncrypted<UserGameItem> setUserGameChannel = new ServerSetChannelEncrypted<UserGameItem>();

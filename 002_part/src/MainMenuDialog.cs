@@ -23,7 +23,7 @@ public class MainMenuDialog : AbstractDialog
 	        }
 	        GUILayout.Button("Arcade");
 	        GUILayout.Button("Online contests");
-	        GUILayout.Button("Highscores");
+	        if (GUILayout.Button("Highscores")) MainMenu.Instance.PushDialog(MainMenu.Highscore);
 	        GUILayout.Button("Options");
 	        GUILayout.Button("About");
             GUILayout.EndVertical();

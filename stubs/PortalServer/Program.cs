@@ -1,5 +1,5 @@
 // The stand-in for the portal server the framework talks to: the console entry point.
-// Usage: PortalServer [port]   (default 5080); runs until stdin closes or Ctrl+C.
+// Usage: PortalServer [port]   (default 5080); runs until Ctrl+C or it is killed (not on stdin, so it can run in the background).
 using System;
 using System.Threading;
 
@@ -28,17 +28,6 @@ internal static class Program
 
         var done = new ManualResetEventSlim(false);
         Console.CancelKeyPress += (sender, e) => { e.Cancel = true; done.Set(); };
-        var stdinWatcher = new Thread(() =>
-        {
-            try
-            {
-                while (Console.In.ReadLine() != null) { }
-            }
-            catch (Exception) { }
-            done.Set();
-        });
-        stdinWatcher.IsBackground = true;
-        stdinWatcher.Start();
 
         done.Wait();
         server.Stop();
