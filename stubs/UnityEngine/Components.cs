@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -40,7 +39,6 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true;
-        public bool enabled = true;
         public float minEnergy;
         public float maxEnergy;
         public Vector3 localVelocity;
@@ -69,7 +67,6 @@ namespace UnityEngine
     {
         public Texture texture;
         public Rect pixelInset;
-        public Color color = Color.gray;
     }
 
     public class TextMesh : Component
@@ -87,10 +84,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object
-    {
-        public float length = 1f;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
@@ -111,10 +105,6 @@ namespace UnityEngine
 
         public void Play(ulong delay) { Play(); }
 
-        public void Stop() { isPlaying = false; }
-
-        public void PlayOneShot(AudioClip clip) { PlayClipAtPoint(clip, transform.position); }
-
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
@@ -123,11 +113,11 @@ namespace UnityEngine
         }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+    public enum AnimationBlendMode { Blend = 0 }
 
     public class AnimationState
     {
@@ -159,8 +149,6 @@ namespace UnityEngine
             }
         }
 
-        public bool Play() { return true; }
-
         public bool Play(string name)
         {
             playing = name;
@@ -173,15 +161,11 @@ namespace UnityEngine
 
         public void Stop() { playing = null; }
 
-        public bool IsPlaying(string name) { return playing == name; }
-
         public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-
         public static Camera main
         {
             get
@@ -261,15 +245,10 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color;
         public static void DrawIcon(Vector3 center, string name) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
+    public class PlayerPrefsException : Exception { }
 
     /// <summary>Kept in memory for the run.</summary>
     public static class PlayerPrefs
@@ -279,13 +258,6 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, string.Empty); }
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static void SetInt(string key, int value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 }

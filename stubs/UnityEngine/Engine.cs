@@ -291,8 +291,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == owner); }
-
         static void Resume(Predicate<Coroutine> ready)
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -367,8 +365,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = 0.02f;
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeScale = 1f;
 
         internal static void Advance()
         {
@@ -425,7 +421,6 @@ namespace UnityEngine
         public static bool isDebugBuild = true;
 
         public static void Log(object message) { Engine.Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Engine.Write("Warning: " + message); }
         public static void LogError(object message) { Engine.Write("Error: " + message); }
         public static void LogException(Exception exception) { Engine.Write("Exception: " + exception); }
         public static void Break() { Engine.Write("Debug.Break"); }

@@ -12,7 +12,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background;
-        public Color textColor = Color.black;
     }
 
     public class GUIStyle
@@ -21,12 +20,8 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
         public bool stretchWidth;
         public bool stretchHeight;
-        public bool wordWrap;
-        public int fontSize;
 
         public GUIStyle() { }
-
-        public GUIStyle(GUIStyle other) { name = other.name; }
 
         public static implicit operator GUIStyle(string name) { return new GUIStyle { name = name }; }
     }
@@ -39,9 +34,6 @@ namespace UnityEngine
 
         public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(Texture image) { this.image = image; }
     }
 
     public static class GUI
@@ -54,8 +46,6 @@ namespace UnityEngine
 
         public static GUISkin skin;
         public static bool enabled = true;
-        public static Color color = Color.white;
-        public static int depth;
 
         // The host's side.
         /// <summary>Clicks the first button the next frame shows whose text (else tooltip, else style) is this.</summary>
@@ -117,12 +107,9 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { Show("Label", text); }
         public static void Label(Rect position, string text, GUIStyle style) { Show("Label", text); }
         public static void Label(Rect position, GUIContent content) { Show("Label", Describe(content, null)); }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { Show("Label", Describe(content, style)); }
-        public static void Label(Rect position, Texture image) { }
 
         public static void Box(Rect position, string text) { Show("Box", text); }
         public static void Box(Rect position, string text, GUIStyle style) { Show("Box", text); }
-        public static void Box(Rect position, GUIContent content) { Show("Box", Describe(content, null)); }
 
         public static bool Button(Rect position, string text) { return Clicked(new GUIContent(text), null); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(new GUIContent(text), style); }
@@ -158,8 +145,6 @@ namespace UnityEngine
 
         public static void BeginGroup(Rect position) { }
         public static void EndGroup() { }
-
-        public static void DrawTexture(Rect position, Texture image) { }
     }
 
     public static class GUILayout
@@ -171,7 +156,6 @@ namespace UnityEngine
         public static void Label(GUIContent content, params Option[] options) { GUI.Label(default, content); }
 
         public static bool Button(string text, params Option[] options) { return GUI.Button(default, text); }
-        public static bool Button(string text, GUIStyle style, params Option[] options) { return GUI.Button(default, text, style); }
         public static bool Button(GUIContent content, params Option[] options) { return GUI.Button(default, content); }
 
         public static string TextField(string text, params Option[] options) { return GUI.TextField(default, text); }
@@ -182,8 +166,6 @@ namespace UnityEngine
         public static void EndArea() { }
         public static void BeginVertical(params Option[] options) { }
         public static void EndVertical() { }
-        public static void BeginHorizontal(params Option[] options) { }
-        public static void EndHorizontal() { }
 
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params Option[] options) { return scrollPosition; }
         public static void EndScrollView() { }

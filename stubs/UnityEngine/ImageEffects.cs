@@ -2,10 +2,7 @@
 // sets; nothing is drawn and no bone is turned.
 using UnityEngine;
 
-public class MotionBlur : MonoBehaviour
-{
-    public float blurAmount = 0.8f;
-}
+public class MotionBlur : MonoBehaviour { }
 
 public class GlowEffect : MonoBehaviour
 {

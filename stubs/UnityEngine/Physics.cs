@@ -4,16 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
 
     public struct LayerMask
     {
         static readonly Dictionary<string, int> names = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 } };
 
         public int value;
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 
         public static int NameToLayer(string layerName) { return names.TryGetValue(layerName, out int layer) ? layer : -1; }
 
@@ -27,8 +24,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public class Collider : Component
@@ -133,12 +128,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
-
-        public void AddForce(Vector3 force) { velocity += force / mass; }
     }
 
     public class ControllerColliderHit
@@ -150,8 +140,6 @@ namespace UnityEngine
         public Vector3 moveDirection;
         public float moveLength;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     /// <summary>
@@ -164,9 +152,6 @@ namespace UnityEngine
         public float height = 2f;
         public Vector3 center = Vector3.zero;
         public float stepOffset = 0.3f;
-        public float slopeLimit = 45f;
-        public float skinWidth = 0.08f;
-        public bool detectCollisions = true;
 
         readonly HashSet<Collider> inside = new HashSet<Collider>();
 
@@ -248,8 +233,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-
         internal static List<Collider> Colliders()
         {
             List<Collider> list = new List<Collider>();
@@ -283,20 +266,6 @@ namespace UnityEngine
                 }
             }
             return found;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, ~0); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, ~0); }
-        public static bool Raycast(Ray ray, float distance) { return Raycast(ray, out RaycastHit hit, distance, ~0); }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-        {
-            return Raycast(new Ray(origin, direction), out RaycastHit hit, distance, ~0);
         }
     }
 }
