@@ -14,7 +14,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using JsonFx.Json;
 
-public class PortalServer : IDisposable
+public class PortalServer
 {
     private readonly int port;
     private HttpListener listener;
@@ -45,11 +45,7 @@ public class PortalServer : IDisposable
         this.port = port;
     }
 
-    public int Port { get { return port; } }
-
     public string BaseURL { get { return "http://127.0.0.1:" + port.ToString(CultureInfo.InvariantCulture); } }
-
-    public bool IsRunning { get { return listener != null && listener.IsListening; } }
 
     public void Start()
     {
@@ -79,11 +75,6 @@ public class PortalServer : IDisposable
         loop = null;
         if (t != null && t != Thread.CurrentThread)
             t.Join(2000);
-    }
-
-    public void Dispose()
-    {
-        Stop();
     }
 
     private void Serve(HttpListener l)
@@ -507,10 +498,6 @@ public class PortalServer : IDisposable
         Encoding encoding = request.ContentEncoding ?? Encoding.UTF8;
         using (var reader = new StreamReader(request.InputStream, encoding))
             body = reader.ReadToEnd();
-
-        string contentType = request.ContentType ?? "";
-        if (contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
-            return ParseMultipart(body, contentType);
         return ParseUrlEncoded(body);
     }
 
@@ -525,41 +512,6 @@ public class PortalServer : IDisposable
             string name = eq >= 0 ? pair.Substring(0, eq) : pair;
             string value = eq >= 0 ? pair.Substring(eq + 1) : "";
             form[WebUtility.UrlDecode(name)] = WebUtility.UrlDecode(value);
-        }
-        return form;
-    }
-
-    private static Dictionary<string, string> ParseMultipart(string body, string contentType)
-    {
-        var form = new Dictionary<string, string>(StringComparer.Ordinal);
-        string boundary = null;
-        foreach (string part in contentType.Split(';'))
-        {
-            string p = part.Trim();
-            if (p.StartsWith("boundary=", StringComparison.OrdinalIgnoreCase))
-                boundary = p.Substring("boundary=".Length).Trim('"');
-        }
-        if (string.IsNullOrEmpty(boundary))
-            return form;
-
-        foreach (string section in body.Split(new[] { "--" + boundary }, StringSplitOptions.None))
-        {
-            int headerEnd = section.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-            if (headerEnd < 0)
-                continue;
-            string headers = section.Substring(0, headerEnd);
-            string value = section.Substring(headerEnd + 4);
-            if (value.EndsWith("\r\n"))
-                value = value.Substring(0, value.Length - 2);
-
-            int nameAt = headers.IndexOf("name=\"", StringComparison.OrdinalIgnoreCase);
-            if (nameAt < 0)
-                continue;
-            nameAt += "name=\"".Length;
-            int nameEnd = headers.IndexOf('"', nameAt);
-            if (nameEnd < 0)
-                continue;
-            form[headers.Substring(nameAt, nameEnd - nameAt)] = value;
         }
         return form;
     }
