@@ -147,10 +147,10 @@ public static class Scenes
         flat.layer = 8;
         Box(flat, new Vector3(300, 2, 400), false);
 
-        // The mountain's terrain, all snow, and its neighbour to the east.
-        foreach (var tile in new[] { ("Terrain", 0f), ("TerrainEast", 1000f) })
+        // The mountain's terrain under the slope, all snow, and its neighbour to the east.
+        foreach (var tile in new[] { ("Terrain", -500f), ("TerrainEast", 500f) })
         {
-            GameObject terrain = Obj(tile.Item1, new Vector3(tile.Item2, 0, 0));
+            GameObject terrain = Obj(tile.Item1, new Vector3(tile.Item2, -400, -500));
             TerrainData data = new TerrainData { name = tile.Item1 + "Data", size = new Vector3(1000, 800, 1000), alphamapLayers = 2 };
             float[,,] snow = new float[data.alphamapHeight, data.alphamapWidth, 2];
             for (int y = 0; y < data.alphamapHeight; y++)

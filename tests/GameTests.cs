@@ -70,15 +70,14 @@ public class GameTests
         Assert.False(RideStateManager.IsGamePaused);
     }
 
-    static SnowboardController StartMission(string tab, string point, string mission)
+    /// <summary>A new player on the mountain, then the clicks that lead to the mission.</summary>
+    static SnowboardController StartMission(params string[] clicks)
     {
         World.Start(Game.MainScene);
         Engine.RunFrames(2);
         GUI.QueueTyping("Ann");
         World.Click("Create character");
-        World.Click(tab);
-        if (point != null) World.Click(point);
-        World.Click(mission);
+        foreach (string label in clicks) World.Click(label);
         return Player.SC;
     }
 
@@ -91,8 +90,10 @@ public class GameTests
     [Fact]
     public void WonMissionGivesExperienceIsSavedAndComesBackOnTheNextStart()
     {
-        SnowboardController sc = StartMission("Missions", null, "Tutorial1");
+        SnowboardController sc = StartMission("Cost 50", "Missions", "Tutorial1");
         Assert.Equal(GameObject.Find("ChildrenTutorialSpawn1").transform.position.z, sc.transform.position.z, 1);
+        bool? saved = null;
+        Game.InstanceGame.SaveGameChannel.OnCompleted += (sender, status) => saved = status;
         Input.SetAxis("Vertical", 1);
         Engine.RunFrames(100);
         Input.PressKey(KeyCode.Space);
@@ -101,24 +102,30 @@ public class GameTests
         RideUntilGameOver(3000);
 
         Assert.True(World.Screen("Label: You won! Experience + 10"));
+        Assert.True(saved);
         Assert.Equal(60, PlayerManager.Instance.Stats.Experience);
+        Assert.Equal(10, PlayerManager.Instance.Stats.Money);
         World.Click("Continue");
         World.Click("Missions");
         Assert.True(World.Screen("Label: Completed Missions\nButton (disabled): Tutorial1 / Learn turning and jumping (Icon_OK)"));
 
         string save = Path.GetFullPath("savegame.txt");
         Assert.Contains("\"Name\":\"Ann\"", File.ReadAllText(save));
-        World.Start(Game.MainScene);
+        World.Start("Splash");
         File.Copy(save, "savegame.txt");
-        Engine.RunFrames(2);
+        Engine.RunFrames(60);
         Assert.Equal("Ann", PlayerManager.Instance.Stats.Name);
+        Assert.Equal(10, PlayerManager.Instance.Stats.Money);
         Assert.Equal(MissionState.Completed, MissionManager.Instance.GetMissionByID("Tutorial1").UserData.State);
+        Assert.Equal(Game.MainScene, Application.loadedLevelName);
+        Assert.Same(PlayerManager.Instance.Stats, Player.SC.Stats);
+        Assert.Equal(0.2f, Player.SC.Stats.AccelerationSkill.Progress, 3);
     }
 
     [Fact]
     public void TimedOutMissionFailsAndCanBeRestartedOrEnded()
     {
-        SnowboardController sc = StartMission("Missions", null, "Tutorial2");
+        SnowboardController sc = StartMission("Missions", "Tutorial2");
         Input.SetAxis("Vertical", -1);
         Input.SetAxis("Horizontal", 1);
         for (int i = 0; i < 3100 && !World.Screen("GUIText: Time out..."); i++) Engine.Frame();
@@ -159,7 +166,15 @@ public class GameTests
         RideUntilGameOver(1500);
         Assert.False(course.Gates[1].Taken);
         Assert.True(World.Screen("Label: You failed!"));
-        World.Click("Continue");
+        Engine.RunFrames(100);
+        World.Click("Try again");
+        Input.SetAxis("Vertical", 0);
+        Engine.RunFrames(200);
+        Assert.False(RideStateManager.IsGameOver);
+        Assert.True(RideStateManager.Instance.CurrentMission.Ongoing);
+        Input.PressKey(KeyCode.Escape);
+        Engine.RunFrames(2);
+        World.Click("End mission");
         Assert.Null(CourseManager.CurrentCourse);
         Assert.Empty(Object.FindObjectsOfType(typeof(Gate)));
     }

@@ -54,8 +54,11 @@ public class RideTests
         Assert.Equal("Backside 180", RideStateManager.GetTrickString(Jump(1, 3.3f)));
     }
 
+    static bool preparedLanding;
+
     static SnowboardController JumpWithGrab(bool releaseBeforeLanding)
     {
+        preparedLanding = false;
         SnowboardController sc = World.FreeRide("TopSpawn");
         Input.SetAxis("Vertical", 1);
         Engine.RunFrames(100);
@@ -69,7 +72,11 @@ public class RideTests
         Input.PressKey(KeyCode.Mouse0);
         Engine.RunFrames(10);
         if (releaseBeforeLanding) Input.ReleaseKey(KeyCode.Mouse0);
-        for (int i = 0; i < 200 && !sc.IsGrounded; i++) Engine.Frame();
+        for (int i = 0; i < 200 && !sc.IsGrounded; i++)
+        {
+            Engine.Frame();
+            preparedLanding |= sc.Jump.state == JumpState.PreparingLanding;
+        }
         Engine.RunFrames(2);
         return sc;
     }
@@ -79,6 +86,7 @@ public class RideTests
     {
         SnowboardController sc = JumpWithGrab(true);
         Assert.True(sc.HasControl);
+        Assert.True(preparedLanding);
         Assert.Contains(sc.Jump.CurrentJump.Tricks, t => t.Trick == TrickState.Indie && t.TotalTime > 0);
         Assert.True(sc.Jump.CurrentJump.TotalAirTime > 0.5f);
         Assert.Same(sc.Jump.CurrentJump, RideStateManager.Instance.CurrentRide.AllJumps[0]);

@@ -60,6 +60,13 @@ public class SceneTests
         Assert.Same(west, east.leftNeighbor);
         Assert.Null(west.leftNeighbor);
         Assert.Equal(1, TerrainManager.GetMainTexture(Player.SC.transform.position));
+        Assert.NotNull(TerrainManager.GetTextureMix(Player.SC.transform.position));
+        // Dirt painted in the tile's first and last cells: read on the tile's far side, not before its corner.
+        west.terrainData.SetAlphamaps(0, 0, new float[,,] { { { 1, 0 } } });
+        west.terrainData.SetAlphamaps(15, 15, new float[,,] { { { 1, 0 } } });
+        Vector3 corner = west.transform.position + new Vector3(0, 300, 0);
+        Assert.Equal(0, TerrainManager.GetMainTexture(corner + new Vector3(990, 0, 990)));
+        Assert.Equal(1, TerrainManager.GetMainTexture(corner + new Vector3(-100, 0, -100)));
         Assert.Equal(0.3f, TerrainManager.GetGroundControl(0));
 
         Gauge gauge = GameObject.Find("JumpGauge").GetComponent<Gauge>();
@@ -72,7 +79,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void LoaderOpensTheDropPointsMountainUntilTheStateManagerIsReady()
+    public void LoaderOpensTheDropPointsMountainOnceForTheStateManager()
     {
         World.Start("MainMenu");
         Engine.RunFrames(2);
@@ -80,9 +87,9 @@ public class SceneTests
         loader.LoadFreeRide(MapManager.Instance.GetPointByID("TopSpawn"));
         Engine.RunFrames(2);
         Assert.Equal(Game.MainScene, Application.loadedLevelName);
-        Assert.True(loader);
-        loader.StateManagerInitialized();
-        Engine.RunFrames(2);
+        SnowboardController rider = Player.SC;
+        Engine.RunFrames(20);
+        Assert.True(rider);
         Assert.False(loader);
     }
 

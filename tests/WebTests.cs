@@ -130,6 +130,7 @@ public class WebTests : IDisposable
         StartTricky2();
         Engine.RunFrames(3010);
         Assert.Contains("\"Name\":\"Ann\"", PlayerPrefs.GetString("SaveGame"));
+        Assert.False(Logged("Exception"));
         Assert.False(File.Exists("savegame.txt"));
 
         World.Start(Game.MainScene, webPlayer: true, keepPrefs: true);

@@ -52,6 +52,7 @@ public class FileChannel<T> : IChannel<T>
             var sw = new StreamWriter(fsr);
             sw.Write(output);
             sw.Close();
+            Data = item;
             Completed(true);
         }
         catch (System.Exception)

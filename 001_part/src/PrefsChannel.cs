@@ -37,6 +37,7 @@ public class PrefsChannel<T> : IChannel<T>
         {
             var json = JsonWriter.Serialize(item);
             PlayerPrefs.SetString(this.Key, json);
+            Data = item;
             Completed(true);
         }
         catch (PlayerPrefsException)

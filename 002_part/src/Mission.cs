@@ -42,7 +42,7 @@ public class Mission : DialogManager
                 RideStateManager.IsGamePaused = true;
                 RideStateManager.IsGameOver = true;
             }
-        } else if (currentMission != null && currentMission.Type == MissionType.Race)
+        } else if (currentMission != null && currentMission.Ongoing && currentMission.Type == MissionType.Race)
         {
             CourseManager.CurrentCourse.ValidateAgainst(Player.SC);
         }
@@ -90,6 +90,7 @@ public class Mission : DialogManager
             if (!missionData.UserData.Completed)
             {
                 PlayerManager.Instance.Stats.AddExperience(missionData.Experience);
+                PlayerManager.Instance.Stats.Money += missionData.Money;
                 foreach (DictionaryEntry de in rideState.CurrentRide.trickExperience)
                 {
                     RideExperience re = (RideExperience)de.Value;

@@ -66,6 +66,10 @@ public class RideStateManager : MonoBehaviour
 
     public virtual void Start()
     {
+        // A loader that opened this mountain is done now
+        foreach (Loader loader in FindObjectsOfType(typeof(Loader)))
+            if (loader.IsLoading) loader.StateManagerInitialized();
+
         // Grab current state
         CurrentMission = MissionManager.Instance.CurrentMission;
         // MissionManager and MapManager instances must exist by Start, because both are read

@@ -154,7 +154,7 @@ public class SnowboardController : MonoBehaviour {
         cc = GetComponent<CharacterController>();
         TRS = GetComponent<Transform>();
         if (Stats == null) {
-            Stats = new PlayerStats();
+            Stats = PlayerManager.Instance.Stats ?? new PlayerStats();
         }
         
 	}
@@ -275,7 +275,7 @@ public class SnowboardController : MonoBehaviour {
             bool startedAcent = false;
             for (int i = 0; i < maxSteps && !abortSimualtion; i++) {
                 vSpeed.y -= Gravity*dt;
-                vSpeed.y = Mathf.Max(vSpeed.y, -Move.MaxFallSpeed * dt);
+                vSpeed.y = Mathf.Max(vSpeed.y, -Move.MaxFallSpeed);
                 Vector3 step = (tVel+vSpeed)*dt;
                 tray.origin = p1;
                 tray.direction = step.normalized;

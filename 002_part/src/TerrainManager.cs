@@ -80,7 +80,7 @@ public class TerrainManager : MonoBehaviour
 		Terrain t = Terrain.activeTerrain;
 		TerrainData tData = t.terrainData;
 		Vector3 tPos = t.transform.position;
-		Bounds tBounds = new Bounds(t.transform.position, t.terrainData.size);
+		Bounds tBounds = new Bounds(tPos + t.terrainData.size * 0.5f, t.terrainData.size);
 
 		if(!tBounds.Contains(worldPos))
 			return null;
