@@ -35,4 +35,15 @@ public class FrameworkTests
         loader.Data.Stats.SetupTricks();
         Assert.Equal(save.Stats.GetTrickState(TrickState.Indie).Progress, loader.Data.Stats.GetTrickState(TrickState.Indie).Progress);
     }
+
+    [Fact]
+    public void SceneManagerLoadsAKnownSceneOnce()
+    {
+        World.Start("MainMenu");
+        Assert.False(SceneManager.LoadScene("Nowhere"));
+        Assert.True(SceneManager.LoadScene(Game.MainScene));
+        Assert.False(SceneManager.LoadScene("Splash"));
+        UnityEngine.Engine.Frame();
+        Assert.Equal(Game.MainScene, UnityEngine.Application.loadedLevelName);
+    }
 }

@@ -93,8 +93,11 @@ public class PortalTests : IDisposable
         Assert.Null(UserProfile.Item);
         Run(UserProfile.Instance.StartSession("Ann", "wrong"));
         Assert.Null(UserProfile.Item);
+        UserProfileItem seen = null;
+        UserProfile.Instance.UserLoggedIn += (sender, e) => seen = UserProfile.Item;
         Run(UserProfile.Instance.StartSession("Ann", "pw"));
         Assert.Equal(id, UserProfile.Item.user.UserID);
+        Assert.Same(UserProfile.Item, seen);
         Run(UserProfile.Instance.Register("Ann", "pw2", "x@games.example"));
         Assert.Null(UserProfile.Item);
     }
@@ -150,6 +153,10 @@ public class PortalTests : IDisposable
         Until(() => World.Screen("1. Eve 700"));
         World.Click("Timetrial");
         Until(() => World.Screen("1. Eve 300"));
+        Run(UserProfile.Instance.Register("Dee", "pw", "dee@games.example"));
+        Save("Timetrial", "2000");
+        Engine.RunFrames(500);
+        Until(() => World.Screen("1. Dee 2000 / 2. Eve 300"));
         World.Click("Close");
         Assert.False(World.Screen("Survival"));
         Assert.True(World.Screen("Button: Highscores"));
@@ -176,6 +183,7 @@ public class PortalTests : IDisposable
         Assert.Equal("3 stars", service.getUserLevelChannel.Data.Data);
         Assert.Equal("level 4", service.getUserGameChannel.Data.Data);
         Assert.False(Completion(service.getUserLevelChannel, () => service.GetLevelData("Valley")));
+        Assert.Null(service.getUserLevelChannel.Data);
     }
 
     [Fact]

@@ -9,6 +9,7 @@ public class SceneManager
             if (Application.CanStreamedLevelBeLoaded(name))
             {
                 Application.LoadLevel(name);
+                return true;
             }
         }
         return false;

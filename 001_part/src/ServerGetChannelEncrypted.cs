@@ -9,6 +9,7 @@ public class ServerGetChannelEncrypted<T> : IChannel<T>
     public IEnumerator GetEncrypted(string url)
     {
         Start();
+        Data = default(T);
         Debug.Log("Started get: " + url);
         WWW www = new WWW(url);
         yield return www;

@@ -42,11 +42,10 @@ public class UserProfile : Singleton<UserProfile>
 
 
 
+            ItemInstance = profileItemChannel.Data;
+
             if (UserLoggedIn != null)
                 UserLoggedIn.Invoke(this, null);
-
-
-            ItemInstance = profileItemChannel.Data;
 
             Debug.Log("Starting session complete");
         }

@@ -30,6 +30,7 @@ public class HighscoreDialog : AbstractDialog {
         if (Time.time - LastGetTime > UpdateInterval)
         {
             LastGetTime = Time.time;
+            previousSelectedTool = -1;
         }
     }
 
