@@ -89,6 +89,7 @@ public class WebTests : IDisposable
             string value = encrypt ? SecurityLogic.EncryptDES(json) : json;
             channel.SaveSync(new Game.SaveGame { Name = "Ann" });
             Assert.Contains("document.cookie=\"save=\"+escape('" + value.Replace("\"", "\\\"") + "')", Engine.Log.Last());
+            Assert.DoesNotContain("alert(", Engine.Log.Last());
 
             channel.LoadAsync();
             Assert.Contains("c_name='save'", Engine.Log.Last());
@@ -115,7 +116,7 @@ public class WebTests : IDisposable
         link.Create("prefs", "unityPlayer", "games.example", "/");
         link.CookieContent = "sound 'off'";
         link.Save();
-        Assert.Contains("document.cookie=\"prefs=\"+escape('sound \\'off\\'')+\";expires=\"+date.toGMTString()+\";path=/;\"", Engine.Log.Last());
+        Assert.Contains("document.cookie=\"prefs=\"+escape('sound \\'off\\'')+\";expires=\"+date.toGMTString()+\";path=/;domain=games.example;\"", Engine.Log.Last());
 
         link.Load();
         Assert.EndsWith("unityObject.getObjectById('unityPlayer').SendMessage('Cookies', 'GetCookieCallback', param)", Engine.Log.Last());

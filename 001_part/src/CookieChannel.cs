@@ -59,7 +59,7 @@ public class CookieChannel<T> : IChannel<T>
       
         CookieValue = value;
         
-        string js = "alert(escape('{1}'));var date = new Date();date.setTime(date.getTime()+(365*24*60*60*1000));document.cookie=\"{0}=\"+escape('{1}')+\";expires=\"+date.toGMTString()+\";path={2};\"";
+        string js = "var date = new Date();date.setTime(date.getTime()+(365*24*60*60*1000));document.cookie=\"{0}=\"+escape('{1}')+\";expires=\"+date.toGMTString()+\";path={2};domain={3};\"";
         string func = string.Format(js, CookieName, EscapeJs(value),Path,Domain);
         Application.ExternalEval(func);
 

@@ -56,7 +56,7 @@ public class HighscoreService : Singleton<HighscoreService>
         string url = Config.Item.BasePostURL + "/SaveHighscore";
         yield return GameBase.StartCoroutine(setHighscoreChannel.SaveEncrypted(url, GameBase.Name, "Highscore", item));
 
-        if (OnHighscoreSaved != null)
+        if (OnHighscoreSaved != null && setHighscoreChannel.Status)
         {
             OnHighscoreSaved(this, item);
         }

@@ -27,6 +27,7 @@ public abstract class IChannel<T>
 
     protected void Completed(bool status)
     {
+        this.Status = status;
         this.Ongoing = false;
         this.OperationComplete = true;
         if (OnCompleted != null)

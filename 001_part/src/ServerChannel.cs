@@ -92,6 +92,7 @@ public class ServerChannel<T> : IChannel<T>
             catch (Exception ex)
             {
                 Debug.LogError(ex);
+                Completed(false);
             }
         }
     }
@@ -144,6 +145,7 @@ public class ServerChannel<T> : IChannel<T>
             catch (Exception ex)
             {
                 Debug.LogError(ex);
+                Completed(false);
             }
         }
     }

@@ -21,14 +21,22 @@ public class ServerGetChannel<T> : IChannel<T>
         }
         else
         {
-            Response = JsonFx.Json.JsonReader.Deserialize<JsonResponse>(www.text);
-
-            if (Response.Status == "OK")
+            try
             {
-                Data = JsonFx.Json.JsonReader.Deserialize<T>(Response.Data);
-                Completed(true);
+                Response = JsonFx.Json.JsonReader.Deserialize<JsonResponse>(www.text);
+
+                if (Response.Status == "OK")
+                {
+                    Data = JsonFx.Json.JsonReader.Deserialize<T>(Response.Data);
+                    Completed(true);
+                }
+                else { Completed(false); }
             }
-            else { Completed(false); }
+            catch (Exception ex)
+            {
+                Debug.LogError(ex);
+                Completed(false);
+            }
         }
     }
 

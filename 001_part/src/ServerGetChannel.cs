@@ -20,8 +20,16 @@ public class ServerGetChannel : IChannel<string>
         else
         {
             Debug.Log("Serverchannel url:" + url + " data:" + www.text);
-            Response = JsonFx.Json.JsonReader.Deserialize<JsonResponse>(www.text);
-            Completed(Response.Status == "OK");
+            try
+            {
+                Response = JsonFx.Json.JsonReader.Deserialize<JsonResponse>(www.text);
+                Completed(Response.Status == "OK");
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError(ex);
+                Completed(false);
+            }
         }
     }
 
@@ -34,8 +42,7 @@ public class ServerGetChannel : IChannel<string>
         if (www.error != null)
         {
             Debug.LogError(www.error);
-            if (Response == null)
-                Response = new JsonResponse();
+            Response = new JsonResponse();
             Response.Status = "Error";
             Response.ErrorDescription = www.error;
             Completed(false);

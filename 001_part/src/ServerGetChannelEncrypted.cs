@@ -54,6 +54,7 @@ public class ServerGetChannelEncrypted<T> : IChannel<T>
             catch (Exception ex)
             {
                 Debug.LogError(ex);
+                Completed(false);
             }
         }
     }

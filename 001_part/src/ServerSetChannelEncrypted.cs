@@ -50,6 +50,7 @@ public class ServerSetChannelEncrypted<T> : IChannel<T>
             {
                 
                 Debug.LogError(ex);
+                Completed(false);
             }
         }
     }    
