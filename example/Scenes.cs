@@ -216,7 +216,7 @@ public static class Scenes
     static LiftWire BuildLift(string name, float z)
     {
         GameObject lift = Obj(name, new Vector3(-140, SurfaceY(z), z));
-        foreach (string part in new[] { "LiftSlot01", "LiftSlot02", "LiftPole03", "LiftPole04" })
+        foreach (string part in new[] { "LiftSlot01", "LiftSlot02", "LiftSlot03", "LiftSlot04" })
         {
             Obj(part, lift.transform.position + new Vector3(0, 10, 0), lift.transform);
         }

@@ -123,6 +123,47 @@ public class GameTests
     }
 
     [Fact]
+    public void MissionEvaluatedAfterEachJumpGoesOnUntilItsTasksAreDone()
+    {
+        SnowboardController sc = StartMission("Map", "Top spawn", "Tricky 1");
+        MissionData mission = RideStateManager.Instance.CurrentMission;
+        mission.EvaluateAfterJump = true;
+        Input.SetAxis("Vertical", 1);
+        Engine.RunFrames(100);
+        Input.PressKey(KeyCode.Space);
+        Engine.RunFrames(10);
+        Input.ReleaseKey(KeyCode.Space);
+        Engine.RunFrames(300);
+        Assert.Single(RideStateManager.Instance.CurrentRide.AllJumps);
+        Assert.True(mission.Ongoing);
+        Assert.False(RideStateManager.IsGameOver);
+        Assert.Equal(MissionState.New, mission.UserData.State);
+    }
+
+    [Fact]
+    public void MissionsResetBeforeAnyWereKnown()
+    {
+        World.Start("Splash");
+        Assert.Null(PlayerManager.Instance.MissionData);
+        PlayerManager.Instance.ResetMissions();
+        Assert.Empty(PlayerManager.Instance.MissionData);
+    }
+
+    [Fact]
+    public void MountainOpenedWithAMissionChosenStartsIt()
+    {
+        World.Start("MainMenu");
+        Engine.RunFrames(2);
+        MissionData mission = MissionManager.Instance.GetMissionByID("Tutorial1");
+        MissionManager.Instance.CurrentMission = mission;
+        World.Click("Career");
+        Engine.RunFrames(2);
+        Assert.Same(mission, RideStateManager.Instance.CurrentMission);
+        Assert.Same(mission, MissionManager.Instance.CurrentMission);
+        Assert.True(mission.Ongoing);
+    }
+
+    [Fact]
     public void TimedOutMissionFailsAndCanBeRestartedOrEnded()
     {
         SnowboardController sc = StartMission("Missions", "Tutorial2");

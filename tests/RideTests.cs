@@ -104,6 +104,21 @@ public class RideTests
     }
 
     [Fact]
+    public void JumpIntoTheEndZonePredictsItsLandingOnTheSlope()
+    {
+        SnowboardController sc = World.FreeRide("CourseSpawn");
+        Input.SetAxis("Vertical", 1);
+        for (int i = 0; i < 2000 && sc.transform.position.z < 235; i++) Engine.Frame();
+        Input.PressKey(KeyCode.Space);
+        Engine.RunFrames(10);
+        Input.ReleaseKey(KeyCode.Space);
+        Engine.RunFrames(15);
+        Vector3 landing = sc.ExpectedLandingPoint;
+        Assert.True(landing.z > 250, "lands at " + landing);
+        Assert.Equal(Scenes.SurfaceY(landing.z), landing.y, 1);
+    }
+
+    [Fact]
     public void RiderSpeedsDownTheSlopeTurnsAndBrakes()
     {
         SnowboardController sc = World.FreeRide("TopSpawn");

@@ -11,7 +11,7 @@ public class SceneTests
         World.Start(Game.MainScene);
         Engine.RunFrames(2);
         PopupText fading = TextViewer.CreatePopup3DText("+100", Vector3.zero);
-        PopupText staying = TextViewer.Create3DText("Gate 1", Vector3.one);
+        PopupText staying = TextViewer.Create3DText("Gate 1", new Vector3(200, 0, 0));
         Assert.Equal("+100", fading.GetComponent<TextMesh>().text);
         TextViewer.CreateGUIFadeText("Perfect!");
         TextViewer.CreateGUIFadeText("Again!");
@@ -24,6 +24,8 @@ public class SceneTests
         Assert.False(fading);
         Assert.True(staying);
         Assert.Equal(1f, staying.renderer.material.color.a);
+        // Facing away from the camera, so that its text reads from the camera.
+        Assert.True(Vector3.Angle(staying.transform.forward, staying.transform.position - Camera.mainCamera.transform.position) < 1);
         Assert.False(World.Screen("GUIText:"));
     }
 
@@ -53,6 +55,7 @@ public class SceneTests
         Vector3 span = lift.NextLift.Slots[0].position - lift.Slots[0].position;
         Assert.True(Vector3.Angle(wire.forward, span) < 0.1f);
         Assert.Equal(span.magnitude * 0.2f * 0.39f, wire.localScale.z, 2);
+        Assert.Equal(wire.localScale, lift.transform.FindChild("LiftWire04").localScale);
 
         Terrain west = GameObject.Find("Terrain").GetComponent<Terrain>();
         Terrain east = GameObject.Find("TerrainEast").GetComponent<Terrain>();
@@ -68,6 +71,8 @@ public class SceneTests
         Assert.Equal(0, TerrainManager.GetMainTexture(corner + new Vector3(990, 0, 990)));
         Assert.Equal(1, TerrainManager.GetMainTexture(corner + new Vector3(-100, 0, -100)));
         Assert.Equal(0.3f, TerrainManager.GetGroundControl(0));
+        // The ground under the end zone's trigger is the slope.
+        Assert.Equal(Scenes.SurfaceY(270), TerrainManager.GetGroundPoint(new Vector3(0, 0, 270)).Value.y, 2);
 
         Gauge gauge = GameObject.Find("JumpGauge").GetComponent<Gauge>();
         GUITexture meter = gauge.transform.FindChild("GaugeMeter").GetComponent<GUITexture>();
@@ -91,6 +96,25 @@ public class SceneTests
         Engine.RunFrames(20);
         Assert.True(rider);
         Assert.False(loader);
+    }
+
+    [Fact]
+    public void MountainLoadedAgainKeepsTheLiveHUDAndIconsAndTheRiderResetsToItsStart()
+    {
+        World.Start(Game.MainScene);
+        Engine.RunFrames(2);
+        GameHUD hud = GameHUD.Instance;
+        new GameObject("SecondHUD").AddComponent<GameHUD>();
+        Engine.RunFrames(2);
+        Assert.Same(hud, GameHUD.Instance);
+
+        SceneManager.LoadScene(Game.MainScene);
+        Engine.RunFrames(2);
+        Assert.True(IconFactory.Instance);
+        // A reset before any drop point is chosen puts the rider back as the scene placed it.
+        Quaternion placed = Player.SC.transform.rotation;
+        GameEvents.SendEvent(GameEventType.OnResetScene);
+        Assert.Equal(placed, Player.SC.transform.rotation);
     }
 
     [Fact]

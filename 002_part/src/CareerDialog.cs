@@ -160,7 +160,7 @@ public class CareerDialog : MonoBehaviour
         GUIContent content = new GUIContent();
         content.text = point.Name;
         content.image = GetPointTypeIcon(point.Type);
-        GUILayout.Label(string.Empty, "Header1");
+        GUILayout.Label(content, "Header1");
 
         GUIContent freeRideButtonContant = new GUIContent();
         freeRideButtonContant.tooltip = "Click to go to this drop point";

@@ -83,6 +83,6 @@ public class GateComparer : IComparer<Gate>
 {
     public int Compare(Gate x, Gate y)
     {
-        return x.transform.position.y > y.transform.position.y ? -1 : 1;
+        return y.transform.position.y.CompareTo(x.transform.position.y);
     }
 }

@@ -38,6 +38,7 @@ public class GameHUD : MonoBehaviour
         if (Instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         Instance = this;
         rideState = GetComponent<RideStateManager>();

@@ -32,8 +32,8 @@ public class LiftWire : MonoBehaviour
 
         Slots.Add(transform.FindChild("LiftSlot01"));
         Slots.Add(transform.FindChild("LiftSlot02"));
-        Slots.Add(transform.FindChild("LiftPole03"));
-        Slots.Add(transform.FindChild("LiftPole04"));
+        Slots.Add(transform.FindChild("LiftSlot03"));
+        Slots.Add(transform.FindChild("LiftSlot04"));
 
         Wires.Add(transform.FindChild("LiftWire01"));
         Wires.Add(transform.FindChild("LiftWire02"));

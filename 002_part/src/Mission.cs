@@ -85,6 +85,13 @@ public class Mission : DialogManager
             success &= (task.State == TaskState.Completed);
         }
 
+        if (!success && onlyEndIfSuccessful)
+        {
+            EndZoneTimeout = 0;
+            currentMission.Ongoing = true;
+            return;
+        }
+
         if (success)
         {
             if (!missionData.UserData.Completed)
@@ -113,7 +120,7 @@ public class Mission : DialogManager
         {
             if (!missionData.UserData.Completed)
             {
-                missionData.UserData.BestScore = rideState.CurrentRide.TotalScore;
+                missionData.UserData.BestScore = Mathf.Max(missionData.UserData.BestScore, rideState.CurrentRide.TotalScore);
                 missionData.UserData.State = MissionState.Failed;
                 if (GameBase.Instance != null)
                 {
@@ -290,7 +297,7 @@ public class Mission : DialogManager
 
     public void OnStartMission()
     {
-        currentMission = rideState.CurrentMission;
+        currentMission = RideStateManager.Instance.CurrentMission;
         if (currentMission.Type == MissionType.Race)
         {
             SetupRaceMission(currentMission);

@@ -81,6 +81,11 @@ public class PlayerManager
 
     internal void ResetMissions()
     {
+        if (MissionData == null)
+        {
+            MissionData = new List<MissionUserData>();
+        }
+
         foreach (MissionUserData data in this.MissionData)
         {
             data.BestScore = 0;

@@ -77,7 +77,7 @@ public class PopupText : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         transform.position += Speed * Time.deltaTime;
-        transform.LookAt(transform.position - Camera.mainCamera.transform.position);
+        transform.LookAt(transform.position + (transform.position - Camera.mainCamera.transform.position));
 
 		if (state == 1) {
 			// Min keeps alpha at 1 when t overshoots the fade time.

@@ -83,8 +83,10 @@ public class RideStateManager : MonoBehaviour
         }
         else
         {
-            // Mission started
-            StartMission(CurrentMission);
+            // Mission started; it is not aborted first, as a mission already running would be
+            MissionData mission = CurrentMission;
+            CurrentMission = null;
+            StartMission(mission);
         }
     }
 

@@ -40,7 +40,7 @@ public class SnowCamera : MonoBehaviour
 	
 	void Awake()
 	{
-		GroundMask = ~LayerMask.NameToLayer("Ground");
+		GroundMask = 1 << LayerMask.NameToLayer("Ground");
 		Blur = GetComponent<MotionBlur>();
 		Glow = GetComponent<GlowEffect>();
 		
@@ -102,7 +102,7 @@ public class SnowCamera : MonoBehaviour
 			
 			if (!Blur.enabled)
 			{
-				Blur.enabled = false;
+				Blur.enabled = true;
 			}
 			
 			if (!Glow.enabled)

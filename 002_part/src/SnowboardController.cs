@@ -130,13 +130,14 @@ public class SnowboardController : MonoBehaviour {
     private Vector3 CenterOffset = new Vector3(0.0f, 0.5f, 0.0f);
 
     void Awake() {
-        GroundMask = ~LayerMask.NameToLayer("Ground");
-        TriggerMask = LayerMask.NameToLayer("Triggers");
+        GroundMask = 1 << LayerMask.NameToLayer("Ground");
+        TriggerMask = 1 << LayerMask.NameToLayer("Triggers");
         GameEvents.AddListener(gameObject);
 
         Move = new ActionMove(this);
         Jump = new ActionJump(this);
         startPos = transform.position;
+        startRot = transform.rotation;
 
         BoardTransform = transform.Find( "Snowboarder2/Snowboard");
 
@@ -590,7 +591,7 @@ public class SnowboardController : MonoBehaviour {
         Vector3 dir = (transform.position - LastPosition);
         ray.origin = LastPosition + Vector3.up * cc.height;
         ray.direction = dir.normalized;
-        if (Physics.Raycast( ray, out hit, dir.magnitude, ~TriggerMask)) { 
+        if (Physics.Raycast( ray, out hit, dir.magnitude, TriggerMask)) { 
             print(hit.collider.tag + " " + hit.collider.name);
             if (hit.collider.tag == "Gate") {
                 
@@ -604,7 +605,7 @@ public class SnowboardController : MonoBehaviour {
     private void HandleTrail() {
         if (cc.isGrounded && IsOnRail == false) {
             if (trail != null) {
-                if (trail.emit == true && CurrentGroundMaterial != 0 && CurrentGroundMaterial != 1) {
+                if (CurrentGroundMaterial != 0 && CurrentGroundMaterial != 1) {
                     trail.emit = false;
                     if (snowParticles != null) {
                         foreach (ParticleEmitter em in snowParticles) {

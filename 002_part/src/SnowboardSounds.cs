@@ -25,7 +25,7 @@ public class SnowboardSounds : MonoBehaviour {
             
         }
 
-        if (sc.IsGrounded) {
+        else if (sc.IsGrounded) {
             audio.mute = false;
             controlPoint = Mathf.Abs(sc.TurningInput.x) * 0.2f + sc.SkillInfo.x * 0.4f + sc.TurningInput.z * 0.4f;
             pitch = Mathf.Lerp(0.9f, 1.1f, controlPoint);

@@ -13,7 +13,7 @@ public class TerrainManager : MonoBehaviour
 	{
 		Ray ray = new Ray();
 		RaycastHit hit;
-		int layerMask = ~LayerMask.NameToLayer("Ground");
+		int layerMask = 1 << LayerMask.NameToLayer("Ground");
 
 		ray.origin = pos + Vector3.up * 2000;
 		ray.direction = Vector3.down;

@@ -67,6 +67,8 @@ public class PlayerStats
 	{
 		Score = 0;
 		LastScore = 0;
+		Tricks.Clear();
+		Skills.Clear();
 		TrickStats[TrickState.Air] = new TrickStats()
 		{
 			animationName = SnowboardAnimations.air,

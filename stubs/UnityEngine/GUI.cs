@@ -154,6 +154,7 @@ namespace UnityEngine
         public static void Label(string text, params Option[] options) { GUI.Label(default, text); }
         public static void Label(string text, GUIStyle style, params Option[] options) { GUI.Label(default, text, style); }
         public static void Label(GUIContent content, params Option[] options) { GUI.Label(default, content); }
+        public static void Label(GUIContent content, GUIStyle style, params Option[] options) { GUI.Label(default, content); }
 
         public static bool Button(string text, params Option[] options) { return GUI.Button(default, text); }
         public static bool Button(GUIContent content, params Option[] options) { return GUI.Button(default, content); }
