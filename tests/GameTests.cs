@@ -96,9 +96,7 @@ public class GameTests
         Game.InstanceGame.SaveGameChannel.OnCompleted += (sender, status) => saved = status;
         Input.SetAxis("Vertical", 1);
         Engine.RunFrames(100);
-        Input.PressKey(KeyCode.Space);
-        Engine.RunFrames(10);
-        Input.ReleaseKey(KeyCode.Space);
+        World.Jump();
         RideUntilGameOver(3000);
 
         Assert.True(World.Screen("Label: You won! Experience + 10"));
@@ -130,9 +128,7 @@ public class GameTests
         mission.EvaluateAfterJump = true;
         Input.SetAxis("Vertical", 1);
         Engine.RunFrames(100);
-        Input.PressKey(KeyCode.Space);
-        Engine.RunFrames(10);
-        Input.ReleaseKey(KeyCode.Space);
+        World.Jump();
         Engine.RunFrames(300);
         Assert.Single(RideStateManager.Instance.CurrentRide.AllJumps);
         Assert.True(mission.Ongoing);

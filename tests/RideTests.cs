@@ -62,9 +62,7 @@ public class RideTests
         SnowboardController sc = World.FreeRide("TopSpawn");
         Input.SetAxis("Vertical", 1);
         Engine.RunFrames(100);
-        Input.PressKey(KeyCode.Space);
-        Engine.RunFrames(10);
-        Input.ReleaseKey(KeyCode.Space);
+        World.Jump();
         Engine.RunFrames(3);
         Assert.True(sc.Jump.IsJumping);
         Input.SetMousePosition(Screen.width / 2 + 200, Screen.height / 2);
@@ -109,9 +107,7 @@ public class RideTests
         SnowboardController sc = World.FreeRide("CourseSpawn");
         Input.SetAxis("Vertical", 1);
         for (int i = 0; i < 2000 && sc.transform.position.z < 235; i++) Engine.Frame();
-        Input.PressKey(KeyCode.Space);
-        Engine.RunFrames(10);
-        Input.ReleaseKey(KeyCode.Space);
+        World.Jump();
         Engine.RunFrames(15);
         Vector3 landing = sc.ExpectedLandingPoint;
         Assert.True(landing.z > 250, "lands at " + landing);

@@ -50,5 +50,13 @@ public static class World
         return Player.SC;
     }
 
+    /// <summary>Holds Space for ten frames and lets go: the rider jumps.</summary>
+    public static void Jump()
+    {
+        Input.PressKey(KeyCode.Space);
+        Engine.RunFrames(10);
+        Input.ReleaseKey(KeyCode.Space);
+    }
+
     public static bool Screen(string text) { return Engine.ScreenText.Contains(text); }
 }
