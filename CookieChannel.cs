@@ -44,13 +44,13 @@ public class CookieChannel<T> : IChannel<T>
     public void SaveSync(T item)
     {
         string json = JsonWriter.Serialize(item);
-        string ek = "";
+        string output = "";
         if (Encrypt)
-            ek = SecurityLogic.EncryptDES(json);
+            output = SecurityLogic.EncryptDES(json);
         else
-            ek = json;
+            output = json;
 
-        SaveSync(ek);
+        SaveSync(output);
     }
 
     public void SaveSync(string value)
@@ -85,13 +85,13 @@ public class CookieChannel<T> : IChannel<T>
     public void GetCookieCallback(string value)
     {
         CookieValue = value;
-        string normal = value;
+        string json = value;
         if (Encrypt)
-            normal = SecurityLogic.DecryptDES(value);
+            json = SecurityLogic.DecryptDES(value);
         else
-            normal = value;
+            json = value;
 
-        this.Data = JsonReader.Deserialize<T>(normal);
+        this.Data = JsonReader.Deserialize<T>(json);
 
         this.Completed(true);
     }

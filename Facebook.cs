@@ -64,11 +64,11 @@ public class Facebook : MonoBehaviour
 				return;
             }
 
-            long d = -1;
+            long postId = -1;
 
-            long.TryParse(post_id, out d);
+            long.TryParse(post_id, out postId);
 			
-            PublishCompletedEvent(this, new FacebookPublishEventArgs() { Success = true, post_id = d});
+            PublishCompletedEvent(this, new FacebookPublishEventArgs() { Success = true, post_id = postId});
         }
 
     }

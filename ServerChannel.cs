@@ -11,8 +11,6 @@ public class ServerChannel<T> : IChannel<T>
 {
     private JsonResponse Response;
 
-    private string gameObject;
-    
     private string game;
 
     private string getUrl = "";
@@ -27,7 +25,6 @@ public class ServerChannel<T> : IChannel<T>
         this.type = type;
         this.getUrl = getUrl;
         this.setUrl = setUrl;
-        gameObject = gameObject;
     }
 
     public override IEnumerator Load()
@@ -71,8 +68,8 @@ public class ServerChannel<T> : IChannel<T>
                     {
                         if (!string.IsNullOrEmpty(Response.Data))
                         {
-                            string normal = SecurityLogic.DecryptDES(Response.Data);
-                            Data = JsonReader.Deserialize<T>(normal);
+                            string json = SecurityLogic.DecryptDES(Response.Data);
+                            Data = JsonReader.Deserialize<T>(json);
                             Completed(true);
                         }
                         else
@@ -107,13 +104,13 @@ public class ServerChannel<T> : IChannel<T>
     {
         Start();
         string data = JsonWriter.Serialize(item);
-        string ek = SecurityLogic.EncryptDES(data);
+        string encryptedData = SecurityLogic.EncryptDES(data);
         
 		
         WWWForm form = new WWWForm();
         form.AddField("gamename", game);
         form.AddField("type",type);
-        form.AddField("data", ek);
+        form.AddField("data", encryptedData);
 
         WWW www = new WWW(url,form);
         yield return www;

@@ -24,9 +24,9 @@ internal class UserDataService
         Debug.Log("Completed SaveLevelData");
     }
 
-    public void GetGameData(string level)
+    public void GetGameData(string key)
     {
-        string url = Config.Item.BaseGetURL + "/GetUserData/" + GameBase.Name + "/GameData/null/" + level;
+        string url = Config.Item.BaseGetURL + "/GetUserData/" + GameBase.Name + "/GameData/null/" + key;
         Debug.Log("Started GetGameData " + url);
         GameBase.StartCoroutine(getUserGameChannel.GetEncrypted(url));
         Debug.Log("Completed GetGameData");
