@@ -66,7 +66,7 @@ public class CareerDialog : MonoBehaviour
 
         if (Map != null)
         {
-            MapScale = MapWidth / (float)Map.width;
+            MapScale = MapWidth / Map.width;
             MapHeight = Map.height * MapScale;
             MapRect = new Rect(200, 100, MapWidth, MapHeight);
 
@@ -225,9 +225,9 @@ public class CareerDialog : MonoBehaviour
         Rect RectGeneral = new Rect(10, 10, rect.width, 80);
 
         GUI.BeginGroup(RectGeneral);
-        float SpentPoints = stats.Experience - stats.SpentExperience;
+        float PointsToSpend = stats.Experience - stats.SpentExperience;
         GUILayout.Label(stats.Name, "Header1");
-        GUILayout.Label("Money: " + stats.Money + ", Experience " + stats.Experience + ", To spend " + SpentPoints);
+        GUILayout.Label("Money: " + stats.Money + ", Experience " + stats.Experience + ", To spend " + PointsToSpend);
         GUI.EndGroup();
 
         float RectGeneralBottom = RectGeneral.height;
@@ -236,24 +236,24 @@ public class CareerDialog : MonoBehaviour
         RectGeneral.height = 25;
         GUI.Label(RectGeneral, "Stats", "Header2");
         RectGeneral.y += RectGeneral.height + 5;
-        stats.AccelerationSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.AccelerationSkill.Caption, stats.AccelerationSkill.Progress, 5, SpentPoints));
+        stats.AccelerationSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.AccelerationSkill.Caption, stats.AccelerationSkill.Progress, 5, PointsToSpend));
         RectGeneral.y += RectGeneral.height + 5;
 
         RectGeneral.height = 25;
-        stats.SpeedSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.SpeedSkill.Caption, stats.SpeedSkill.Progress, 5, SpentPoints));
+        stats.SpeedSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.SpeedSkill.Caption, stats.SpeedSkill.Progress, 5, PointsToSpend));
         RectGeneral.y += RectGeneral.height + 5;
 
         RectGeneral.height = 25;
-        stats.TurnSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.TurnSkill.Caption, stats.TurnSkill.Progress, 5, SpentPoints));
+        stats.TurnSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.TurnSkill.Caption, stats.TurnSkill.Progress, 5, PointsToSpend));
         RectGeneral.y += RectGeneral.height + 5;
 
         RectGeneral.height = 25;
-        stats.JumpLoadTimeSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.JumpLoadTimeSkill.Caption, stats.JumpLoadTimeSkill.Progress, 5, SpentPoints));
+        stats.JumpLoadTimeSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.JumpLoadTimeSkill.Caption, stats.JumpLoadTimeSkill.Progress, 5, PointsToSpend));
         stats.JumpHeightSkill.SetProgress(stats.JumpLoadTimeSkill.Progress);
         RectGeneral.y += RectGeneral.height + 5;
 
         RectGeneral.height = 25;
-        stats.SpinSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.SpinSkill.Caption, stats.SpinSkill.Progress, 5, SpentPoints));
+        stats.SpinSkill.SetProgress(stats.RenderSkill(RectGeneral, stats.SpinSkill.Caption, stats.SpinSkill.Progress, 5, PointsToSpend));
         stats.MaxPrepareSpinSkill.SetProgress(stats.SpinSkill.Progress);
         stats.MaxSpinSkill.SetProgress(stats.SpinSkill.Progress);
         stats.PrepareSpinSkill.SetProgress(stats.SpinSkill.Progress);
@@ -269,7 +269,7 @@ public class CareerDialog : MonoBehaviour
         foreach (TrickStats trick in stats.Tricks)
         {
             RectGeneral.height = 25;
-            stats.RenderTrick(RectGeneral, trick.Caption, trick.Progress, 5, SpentPoints);
+            stats.RenderTrick(RectGeneral, trick.Caption, trick.Progress, 5, PointsToSpend);
             RectGeneral.y += RectGeneral.height + 5;
         }
         RectGeneral.height = 200;
@@ -280,8 +280,8 @@ public class CareerDialog : MonoBehaviour
 
     public static void RenderBox(Rect rect, string text)
     {
-        Rect RectInner = new Rect(rect.x - 10, rect.y - 10, rect.width + 20, rect.height + 20);
-        GUI.Box(RectInner, text);
+        Rect RectOuter = new Rect(rect.x - 10, rect.y - 10, rect.width + 20, rect.height + 20);
+        GUI.Box(RectOuter, text);
     }
 
     public static void RenderBox(Rect rect)

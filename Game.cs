@@ -115,7 +115,7 @@ public class Game : GameBase
     public void GetCookieCallback(string value)
     {
         this.Message = value;
-        ((CookieChannel<SaveGame>)(object)SaveGameChannel).GetCookieCallback(value);
+        ((CookieChannel<SaveGame>)SaveGameChannel).GetCookieCallback(value);
     }
 
     void OnGUI()

@@ -23,7 +23,7 @@ public class Gauge : MonoBehaviour
     public void SetGauge(float val)
     {
         this.progress = Mathf.Lerp(this.progress, val, (Time.deltaTime * 10));
-        rect.width = (float)(int)Mathf.Lerp(0, endWidth, progress);
+        rect.width = (int)Mathf.Lerp(0, endWidth, progress);
         guiMeter.pixelInset = rect;
     }
 }

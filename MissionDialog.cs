@@ -79,7 +79,7 @@ public class MissionDialog
         RenderPauseScreen(mainRect, mission, ride, stats);
     }
 
-    private static void RenderGameOverScreen2(Rect mainRect, MissionData mission, RideData ride, PlayerStats stats)
+    private static void RenderGameOverScreen(Rect mainRect, MissionData mission, RideData ride, PlayerStats stats)
     {
         GUILayout.BeginArea(mainRect);
 
@@ -137,17 +137,17 @@ public class MissionDialog
 
 		foreach (System.Collections.DictionaryEntry entry in ride.trickExperience)
 		{
-			RideExperience expe = (RideExperience)entry.Value;
+			RideExperience trickExperience = (RideExperience)entry.Value;
 			
-			if (expe.Experience > 0)
+			if (trickExperience.Experience > 0)
 			{
 				captionRect.y += captionRect.height + 5;
 				
 				Rect expRect = new Rect(captionRect.x + captionRect.width + 5, captionRect.y, 150, captionRect.height);
 
-				GUI.Label(captionRect, expe.Caption);
+				GUI.Label(captionRect, trickExperience.Caption);
 
-				float experience = Mathf.RoundToInt(expe.Experience);
+				float experience = Mathf.RoundToInt(trickExperience.Experience);
 				if (experience > 0)
 					GUI.Label(expRect, "+" + experience + " xp");
 			}

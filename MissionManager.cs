@@ -155,7 +155,7 @@ public class MissionManager
     void CreateTutorialMissions1()
     {
         float Exp = 10;
-        float Exppos = 0;
+        float ExpCap = 0;
         MissionData data;
         string spawnID = "ChildrenTutorialSpawn1";
         
@@ -175,8 +175,8 @@ public class MissionManager
         });
         data.TimeLimit = 60;
         
-        Exppos = Exp * 2;
-        data = CreateBaseMission("Tutorial3", "Start spinning", "Tutorial3", spawnID, Exp, Exppos);
+        ExpCap = Exp * 2;
+        data = CreateBaseMission("Tutorial3", "Start spinning", "Tutorial3", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a 180 spin",
@@ -186,8 +186,8 @@ public class MissionManager
             Tips = "Sam",
         });
         
-        Exppos += Exp;
-        data = CreateBaseMission("Tutorial4", "Now spin backside 180 degrees", "Tutorial4", spawnID, Exp, Exppos);
+        ExpCap += Exp;
+        data = CreateBaseMission("Tutorial4", "Now spin backside 180 degrees", "Tutorial4", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a backside 180 spin",
@@ -195,8 +195,8 @@ public class MissionManager
             Value1 = 1.0f,
         });
         
-        Exppos += Exp;
-        data = CreateBaseMission("Tutorial5", "Do a shifty trick", "Tutorial5", spawnID, Exp, Exppos);
+        ExpCap += Exp;
+        data = CreateBaseMission("Tutorial5", "Do a shifty trick", "Tutorial5", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a shifty trick",
@@ -204,7 +204,7 @@ public class MissionManager
             Trick1 = TrickState.Shifty
         });
         
-        data = CreateBaseMission("Tutorial6", "Do indy grab", "Tutorial6", spawnID, Exp, Exppos);
+        data = CreateBaseMission("Tutorial6", "Do indy grab", "Tutorial6", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a indy grab",
@@ -212,7 +212,7 @@ public class MissionManager
             Trick1 = TrickState.Indie
         });
         
-        data = CreateBaseMission("Tutorial7", "Do a tail grab", "Tutorial7", spawnID, Exp, Exppos);
+        data = CreateBaseMission("Tutorial7", "Do a tail grab", "Tutorial7", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a tail grab",
@@ -220,7 +220,7 @@ public class MissionManager
             Trick1 = TrickState.TailGrab
         });
         
-        data = CreateBaseMission("Tutorial8", "Do a nose grab", "Tutorial8", spawnID, Exp, Exppos);
+        data = CreateBaseMission("Tutorial8", "Do a nose grab", "Tutorial8", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a nose grab",
@@ -228,7 +228,7 @@ public class MissionManager
             Trick1 = TrickState.NoseGrab
         });
         
-        data = CreateBaseMission("Tutorial9", "Do a method grab", "Tutorial9", spawnID, Exp, Exppos);
+        data = CreateBaseMission("Tutorial9", "Do a method grab", "Tutorial9", spawnID, Exp, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Do a method grab",
@@ -236,16 +236,16 @@ public class MissionManager
             Trick1 = TrickState.Method
         });
         
-        Exppos += Exp * 5f;
-        data = CreateBaseMission("Tutorial10", "Score at least 300 points", "Tutorial10", "ChildrenTutorialSpawn2", Exp * 2, Exppos);
+        ExpCap += Exp * 5f;
+        data = CreateBaseMission("Tutorial10", "Score at least 300 points", "Tutorial10", "ChildrenTutorialSpawn2", Exp * 2, ExpCap);
         data.Tasks.Add(new MissionTask()
         {
             Caption = "Score 300 points",
             Value1 = 300
         });
         
-        Exppos += Exp * 2f;
-        data = CreateBaseMission("Tutorial graduation", "Go through all the gates and score over 800 points", "Tutorial11", "ChildrenTutorialSpawn3", Exp * 4, Exppos);
+        ExpCap += Exp * 2f;
+        data = CreateBaseMission("Tutorial graduation", "Go through all the gates and score over 800 points", "Tutorial11", "ChildrenTutorialSpawn3", Exp * 4, ExpCap);
         SetupCourseMission(data, 60, "TurorialCourse1");
         data.Tasks.Add(new MissionTask()
         {

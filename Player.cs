@@ -23,7 +23,7 @@ public class Player : MonoBehaviour
     TrickState currentTrick = TrickState.Indie;
     string trickStr = string.Empty;
     string trickStr2 = string.Empty;
-    float pi2 = Mathf.PI * 0.5f;
+    float halfPi = Mathf.PI * 0.5f;
 
     #region unity functions
     void Awake()
@@ -52,14 +52,14 @@ public class Player : MonoBehaviour
 
         if (SC != null)
         {
-            float left = Input.GetAxis("Horizontal");
-            float right = Input.GetAxis("Vertical");
+            float horizontal = Input.GetAxis("Horizontal");
+            float vertical = Input.GetAxis("Vertical");
             mDir = Input.mousePosition-lastMouse;
             if (RideStateManager.IsInEndZone)
             {
-                right = -1;
+                vertical = -1;
             }
-            SC.UpdateMovement(left, right);
+            SC.UpdateMovement(horizontal, vertical);
             
             // We don't have to do any trick stuff if we are in the end zone
             // so just return if in end Zone
@@ -68,30 +68,30 @@ public class Player : MonoBehaviour
                 return;
             }
             mJumpDir = Input.mousePosition - ScreenCenter;
-            float a = Vector3.Angle(mJumpDir.normalized, Vector3.up);
+            float angle = Vector3.Angle(mJumpDir.normalized, Vector3.up);
             if (mJumpDir.x < 0.0f)
             {
-                a = 360.0f - a;
+                angle = 360.0f - angle;
             }
-            RealAngle = a;
+            RealAngle = angle;
             if (mJumpDir.magnitude < 50)
             {
                 GameHUD.Instance.SetActiveWheel(TrickWheel.Center);
             }
 
-            else if(a > 315 || a < 45)
+            else if(angle > 315 || angle < 45)
 			{
 				GameHUD.Instance.SetActiveWheel(TrickWheel.Up);
 			}
-            else if (a < 135)
+            else if (angle < 135)
             {
                 GameHUD.Instance.SetActiveWheel(TrickWheel.Right);
             }
-            else if( a < 225)
+            else if( angle < 225)
 			{
 				GameHUD.Instance.SetActiveWheel(TrickWheel.Down);
 			}
-            else if(a < 315)
+            else if(angle < 315)
 			{
 				GameHUD.Instance.SetActiveWheel(TrickWheel.Left);
 			}

@@ -50,15 +50,15 @@ public class PlayerManager
             MissionData = new List<MissionUserData>();
         }
 
-        MissionUserData td = MissionData.Find(x => x.MissionID == ID);
-        if (td == null)
+        MissionUserData userData = MissionData.Find(x => x.MissionID == ID);
+        if (userData == null)
         {
-            td = new MissionUserData();
-            td.MissionID = ID;
-            MissionData.Add(td);
+            userData = new MissionUserData();
+            userData.MissionID = ID;
+            MissionData.Add(userData);
         }
         
-        return td;
+        return userData;
     }
     
     public SnowboardController GetPlayerSnowboarder()

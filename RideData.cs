@@ -65,26 +65,26 @@ public class RideData
     {
         foreach (var td in jd.Tricks)
         {
-            // A Hashtable returns null for a missing key, so v is null the first time a trick
-            // appears.
-            RideExperience v = (RideExperience)trickExperience[td.Trick];
+            // A Hashtable returns null for a missing key, so experience is null the first time a
+            // trick appears.
+            RideExperience experience = (RideExperience)trickExperience[td.Trick];
             TrickStats stats = PlayerManager.Instance.Stats.GetTrickState(td.Trick);
 
             if (stats != null)
             {
 
-                if ((RideExperience)trickExperience[td.Trick] == null)
+                if (experience == null)
                 {
-                    v = new RideExperience();
-                    v.Caption = stats.Caption;
-                    v.Trick = td.Trick;
-                    trickExperience[td.Trick] = v;
+                    experience = new RideExperience();
+                    experience.Caption = stats.Caption;
+                    experience.Trick = td.Trick;
+                    trickExperience[td.Trick] = experience;
                 }
 
                 // Gains shrink as progress rises and grow with spin. With N180 2, progress 0 gives
                 // 0.05 * 2 * 50 = 5 and progress 1 gives 1. N180 is set by CalculateJumpScore,
                 // which has to run first.
-                v.Experience += Mathf.Lerp(0.05f, 0.01f, stats.Progress) * (1 + Mathf.Abs(jd.N180 / 2f)) * 50;
+                experience.Experience += Mathf.Lerp(0.05f, 0.01f, stats.Progress) * (1 + Mathf.Abs(jd.N180 / 2f)) * 50;
             }
             else
             {
@@ -98,49 +98,47 @@ public class RideData
     /// </summary>
     public float CalculateJumpScore(JumpData data)
     {
-        JumpData j = data;
-
-		j.Score = j.TotalAirTime * this.AirScoreMultiplier;
+		data.Score = data.TotalAirTime * this.AirScoreMultiplier;
 		
-		j.N180 = Mathf.RoundToInt(j.TotalJumpRotation.x / Mathf.PI);
+		data.N180 = Mathf.RoundToInt(data.TotalJumpRotation.x / Mathf.PI);
         // Spin points scale with air time: 2 half turns over 1.5 s give 2 * 50 * 1.5 = 150.
-        j.Score += Mathf.Abs(j.N180) * this.RotationScoreMultiplier * j.TotalAirTime;
+        data.Score += Mathf.Abs(data.N180) * this.RotationScoreMultiplier * data.TotalAirTime;
 		
-		float total = 0f;
+		float trickScore = 0f;
 		// Each further scored grab in the same jump counts once more: the first counts x1, the
 		// second x2.
-		float tm 	= 1;
+		float grabMultiplier = 1;
 		
-        foreach (var td in j.Tricks)
+        foreach (var td in data.Tricks)
         {
 			Debug.Log(PlayerManager.Instance.Stats);
             if (PlayerManager.Instance.Stats != null && PlayerManager.Instance.Stats.GetTrickState(td.Trick) != null && td.Trick != TrickState.None)
             {
                 // A grab held 0.3 s earns 100 * 0.5 = 50 before multipliers; holds of 0.8 s or
                 // more earn the full 100.
-                total = this.TrickScoreModifier * Mathf.Clamp(td.TotalTime + 0.2f, 0, 1);
+                trickScore = this.TrickScoreModifier * Mathf.Clamp(td.TotalTime + 0.2f, 0, 1);
 				
-                total *= PlayerManager.Instance.Stats.GetTrickState(td.Trick).ScoreMultiplier;
-				total*=tm;
-                total *= (float)trickDegradation[td.Trick];
+                trickScore *= PlayerManager.Instance.Stats.GetTrickState(td.Trick).ScoreMultiplier;
+				trickScore*=grabMultiplier;
+                trickScore *= (float)trickDegradation[td.Trick];
                 // Halved after use, so within one ride a second Indie scores half and a third a
                 // quarter.
                 trickDegradation[td.Trick] = (float)trickDegradation[td.Trick] * 0.5f;
 
-                j.Score += total;
-				tm++;
+                data.Score += trickScore;
+				grabMultiplier++;
             }
         }
 
-        if (!j.PerfectLanding)
+        if (!data.PerfectLanding)
         {
             // An imperfect landing keeps 40% to 100% of the score by accuracy: accuracy 0.5 keeps
             // 70%.
-            j.Score *= Mathf.Lerp(0.4f, 1f, j.LandingAccuracy);
+            data.Score *= Mathf.Lerp(0.4f, 1f, data.LandingAccuracy);
         }
 
-        j.Score = Mathf.Round(j.Score);
+        data.Score = Mathf.Round(data.Score);
 
-        return j.Score;
+        return data.Score;
     }
 }

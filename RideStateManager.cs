@@ -274,20 +274,18 @@ public class RideStateManager : MonoBehaviour
             trickString += "\n";
         }
 
-        int nums = 0;
-
         // Half turns from x rotation in radians: 3.3 rounds to 1 for Backside 180, and -6.4 rounds
         // to -2 for Frontside 360.
-        nums = Mathf.RoundToInt(data.TotalJumpRotation.x / Mathf.PI);
+        int halfTurns = Mathf.RoundToInt(data.TotalJumpRotation.x / Mathf.PI);
 
-        if (Mathf.Abs(nums) > 0)
+        if (Mathf.Abs(halfTurns) > 0)
         {
-            if (nums > 0)
+            if (halfTurns > 0)
                 trickString += "Backside";
             else
                 trickString += "Frontside";
 
-            trickString += " " + (180 * Mathf.Abs(nums));
+            trickString += " " + (180 * Mathf.Abs(halfTurns));
         }
 
         return trickString;
@@ -399,9 +397,7 @@ public class RideStateManager : MonoBehaviour
     /// </summary>
     public void RenderHighscore(string level)
     {
-        string text = string.Empty;
-
-        text = GetHighscoreText(level);
+        string text = GetHighscoreText(level);
 
         hsRect.x = Screen.width - 200;
         hsRect.y = 10;

@@ -109,7 +109,7 @@ public class SnowboardController : MonoBehaviour {
 
     private float ExpectedJumpLength;
 
-    private float ExceptedJumpTime;
+    private float ExpectedJumpTime;
 
     public Vector3 ExpectedLandingPoint = new Vector3();
 
@@ -270,7 +270,7 @@ public class SnowboardController : MonoBehaviour {
             float dt = 0.1f;
             int maxSteps = 80;
             float jumpLength = 0;
-            ExceptedJumpTime = 0;
+            ExpectedJumpTime = 0;
             ExpectedJumpLength = 0;
             bool reachedApex = false;
             bool startedAcent = false;
@@ -281,7 +281,7 @@ public class SnowboardController : MonoBehaviour {
                 tray.origin = p1;
                 tray.direction = step.normalized;
                 p1 += step;
-                ExceptedJumpTime +=dt;
+                ExpectedJumpTime +=dt;
                 ExpectedJumpLength += step.magnitude;
 
                 if (!startedAcent ) {
@@ -344,7 +344,7 @@ public class SnowboardController : MonoBehaviour {
             LandingDistance = 100000;
             GroundNormal = ExpectedLandingNormal;
 
-            if (ExceptedJumpTime - Jump.ElapsedJumpTime < 0.5f && 
+            if (ExpectedJumpTime - Jump.ElapsedJumpTime < 0.5f && 
                 isSimulating == false && Jump.state != JumpState.PreparingLanding) {
                 Jump.state = JumpState.PreparingLanding;
             }
