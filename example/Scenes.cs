@@ -67,7 +67,7 @@ public static class Scenes
 
         GameObject endZone = Obj("EndZone", new Vector3(0, SurfaceY(270), 270));
         endZone.tag = "EndZone";
-        endZone.layer = 9;
+        endZone.layer = LayerMask.NameToLayer("Triggers");
         Box(endZone, new Vector3(300, 80, 40), true);
 
         SnowboardController rider = BuildRider(new Vector3(0, SurfaceY(-270) + 1.2f, -270));
@@ -138,13 +138,13 @@ public static class Scenes
     {
         GameObject slope = Obj("Slope", new Vector3(0, 0, 0));
         slope.transform.rotation = Quaternion.Euler(SlopeAngle, 0, 0);
-        slope.layer = 8;
+        slope.layer = LayerMask.NameToLayer("Ground");
         Box(slope, new Vector3(300, 2, 600), false);
 
         float a = SlopeAngle * Mathf.Deg2Rad;
         float endY = Mathf.Cos(a) - 300 * Mathf.Sin(a), endZ = Mathf.Sin(a) + 300 * Mathf.Cos(a);
         GameObject flat = Obj("Runout", new Vector3(0, endY - 1, endZ + 200));
-        flat.layer = 8;
+        flat.layer = LayerMask.NameToLayer("Ground");
         Box(flat, new Vector3(300, 2, 400), false);
 
         // The mountain's terrain under the slope, all snow, and its neighbour to the east.
@@ -170,7 +170,7 @@ public static class Scenes
             GameObject post = Obj(name + "Gate" + (i + 1), new Vector3(0, SurfaceY(gates[i]), gates[i]), course.transform);
             GameObject trigger = Obj("GateTrigger", new Vector3(0, SurfaceY(gates[i]), gates[i]), post.transform);
             trigger.tag = "Gate";
-            trigger.layer = 9;
+            trigger.layer = LayerMask.NameToLayer("Triggers");
             trigger.AddComponent<MeshRenderer>();
             Box(trigger, new Vector3(8, 8, 1), true).center = new Vector3(0, 4, 0);
             trigger.AddComponent<Gate>().IsEndZone = name == "Course1" && i == gates.Length - 1;

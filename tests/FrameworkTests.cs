@@ -1,4 +1,4 @@
-// The framework's own logic that the jobs rest on: encryption and the storage channels.
+// The framework's own logic that the game rests on: encryption and the storage channels.
 using System.IO;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// The game's jobs run as a player runs them: the scenes, the career screens, missions, races and the save game.
+// The game played as a player plays it: the scenes, the career screens, missions, races and the save game.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -123,7 +123,7 @@ public class GameTests
     [Fact]
     public void MissionEvaluatedAfterEachJumpGoesOnUntilItsTasksAreDone()
     {
-        SnowboardController sc = StartMission("Map", "Top spawn", "Tricky 1");
+        StartMission("Map", "Top spawn", "Tricky 1");
         MissionData mission = RideStateManager.Instance.CurrentMission;
         mission.EvaluateAfterJump = true;
         Input.SetAxis("Vertical", 1);
@@ -162,7 +162,7 @@ public class GameTests
     [Fact]
     public void TimedOutMissionFailsAndCanBeRestartedOrEnded()
     {
-        SnowboardController sc = StartMission("Missions", "Tutorial2");
+        StartMission("Missions", "Tutorial2");
         Input.SetAxis("Vertical", -1);
         Input.SetAxis("Horizontal", 1);
         for (int i = 0; i < 3100 && !World.Screen("GUIText: Time out..."); i++) Engine.Frame();
@@ -187,7 +187,7 @@ public class GameTests
     public void RaceLoadsItsCourseTakesGatesInOrderAndEndsBelowAMissedGate()
     {
         Assert.Empty(Object.FindObjectsOfType(typeof(Gate)));
-        SnowboardController sc = StartMission("Map", "Top spawn", "Course 1");
+        StartMission("Map", "Top spawn", "Course 1");
         Course course = CourseManager.CurrentCourse;
         Assert.Equal("Course1", course.name);
         Assert.Equal("Course1Gate1", course.NextGateName);

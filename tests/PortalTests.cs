@@ -11,8 +11,8 @@ using Xunit;
 public class PortalTests : IDisposable
 {
     readonly PortalServer server = new PortalServer(FreePort());
-    readonly string dead = "http://127.0.0.1:" + FreePort();
-    readonly string portalURL = Scenes.PortalURL;
+    readonly string deadURL = "http://127.0.0.1:" + FreePort();
+    readonly string originalPortalURL = Scenes.PortalURL;
 
     public PortalTests()
     {
@@ -23,7 +23,7 @@ public class PortalTests : IDisposable
     public void Dispose()
     {
         server.Stop();
-        Scenes.PortalURL = portalURL;
+        Scenes.PortalURL = originalPortalURL;
     }
 
     static int FreePort()
@@ -197,7 +197,7 @@ public class PortalTests : IDisposable
         Assert.Equal(server.BaseURL, Config.Item.BaseGetURL);
         Assert.False(Engine.QuitRequested);
 
-        GameBase.ConfigURL = dead;
+        GameBase.ConfigURL = deadURL;
         Run(Config.Instance.Load());
         Assert.Equal(1, raised);
         Assert.True(Engine.QuitRequested);
@@ -225,7 +225,7 @@ public class PortalTests : IDisposable
     public void ChannelsCompleteWithFalseOnAnErrorReplyOrNoServer()
     {
         World.Start("MainMenu");
-        foreach (string root in new[] { server.BaseURL, dead })
+        foreach (string root in new[] { server.BaseURL, deadURL })
         {
             string getURL = root + "/StartSession/Snowboard/Nobody/pw", postURL = root + "/SaveUserData";
             HighscoreItem item = new HighscoreItem { LevelName = "NoHill", Score = "1" };

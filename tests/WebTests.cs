@@ -148,15 +148,15 @@ public class WebTests : IDisposable
         new FileChannel<Game.SaveGame>("secret.txt") { Encrypt = true }.SaveSync(new Game.SaveGame { Name = "Ann" });
         Assert.DoesNotContain("Ann", File.ReadAllText("secret.txt"));
 
-        bool plain = true, encrypted = false;
-        FileChannel<Game.SaveGame> wrong = new FileChannel<Game.SaveGame>("secret.txt");
-        wrong.OnCompleted += (sender, status) => plain = status;
-        wrong.LoadSync();
-        FileChannel<Game.SaveGame> loader = new FileChannel<Game.SaveGame>("secret.txt") { Encrypt = true };
-        loader.OnCompleted += (sender, status) => encrypted = status;
-        loader.LoadSync();
-        Assert.False(plain);
-        Assert.True(encrypted);
-        Assert.Equal("Ann", loader.Data.Name);
+        bool plainLoaded = true, encryptedLoaded = false;
+        FileChannel<Game.SaveGame> plainLoader = new FileChannel<Game.SaveGame>("secret.txt");
+        plainLoader.OnCompleted += (sender, status) => plainLoaded = status;
+        plainLoader.LoadSync();
+        FileChannel<Game.SaveGame> encryptedLoader = new FileChannel<Game.SaveGame>("secret.txt") { Encrypt = true };
+        encryptedLoader.OnCompleted += (sender, status) => encryptedLoaded = status;
+        encryptedLoader.LoadSync();
+        Assert.False(plainLoaded);
+        Assert.True(encryptedLoaded);
+        Assert.Equal("Ann", encryptedLoader.Data.Name);
     }
 }

@@ -166,7 +166,7 @@ public class PortalServer
     }
 
     // A route of n segments, allowing one trailing empty segment (a trailing slash).
-    private static bool Shape(string[] segs, int n)
+    private static bool HasSegmentCount(string[] segs, int n)
     {
         return segs.Length == n || (segs.Length == n + 1 && segs[n].Length == 0);
     }
@@ -181,10 +181,10 @@ public class PortalServer
         if (isGet && (segs.Length == 0 || (segs.Length == 1 && first.Length == 0)))
             return GetConfig(request);
 
-        if (isGet && first == "StartSession" && Shape(segs, 4))
+        if (isGet && first == "StartSession" && HasSegmentCount(segs, 4))
             return StartSession(segs[1], segs[2], segs[3]);
 
-        if (isGet && first == "EndSession" && Shape(segs, 1))
+        if (isGet && first == "EndSession" && HasSegmentCount(segs, 1))
             return EndSession();
 
         if (isGet && first == "Register" && segs.Length == 5)
@@ -196,10 +196,10 @@ public class PortalServer
         if (isGet && first == "GetUserData" && segs.Length == 5 && (segs[2] == "LevelData" || segs[2] == "GameData"))
             return GetUserData(segs[1], segs[2], segs[4]);
 
-        if (method == "POST" && first == "SaveHighscore" && Shape(segs, 1))
+        if (method == "POST" && first == "SaveHighscore" && HasSegmentCount(segs, 1))
             return SaveHighscore(ReadForm(request));
 
-        if (method == "POST" && first == "SaveUserData" && Shape(segs, 1))
+        if (method == "POST" && first == "SaveUserData" && HasSegmentCount(segs, 1))
             return SaveUserData(ReadForm(request));
 
         return Error("Not found: " + method + " " + request.RawUrl, 404);
@@ -383,17 +383,17 @@ public class PortalServer
         {
             if (sessionUser == null)
                 return Error("No session");
-            var k = (sessionUser.UserID, game, key);
+            var dataKey = (sessionUser.UserID, game, key);
             if (kind == "LevelData")
             {
                 UserLevelItem level;
-                if (levelData.TryGetValue(k, out level))
+                if (levelData.TryGetValue(dataKey, out level))
                     return Ok(Encrypted(level));
             }
             else
             {
                 UserGameItem gameItem;
-                if (gameData.TryGetValue(k, out gameItem))
+                if (gameData.TryGetValue(dataKey, out gameItem))
                     return Ok(Encrypted(gameItem));
             }
             return Error("Not found");

@@ -98,12 +98,12 @@ namespace UnityEngine
                 }
             }
             Call("Update");
-            Resume(c => c.waitFor == null || c.waitFor is int || (c.waitFor is WaitForSeconds w && Time.time >= c.waitUntil)
-                || (c.waitFor is WWW www && www.isDone) || (c.waitFor is Coroutine n && n.done));
+            Resume(c => c.waitFor == null || c.waitFor is int || (c.waitFor is WaitForSeconds && Time.time >= c.waitUntil)
+                || (c.waitFor is WWW www && www.isDone) || (c.waitFor is Coroutine nested && nested.done));
             Call("LateUpdate");
             GUI.BeginFrame();
             Call("OnGUI");
-            foreach (GUIText text in (GUIText[])FindOfType(typeof(GUIText))) if (text.enabled) GUI.Show("GUIText", text.shown);
+            foreach (GUIText text in FindOfType(typeof(GUIText))) if (text.enabled) GUI.Show("GUIText", text.shown);
             GUI.EndFrame();
             Resume(c => c.waitFor is WaitForEndOfFrame);
             foreach (GameObject go in objects.ToArray())
@@ -273,9 +273,9 @@ namespace UnityEngine
             foreach (Component c in source.components)
             {
                 if (c is Transform) continue;
-                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.Attach(cc);
-                map[c] = cc;
+                Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy.Attach(componentCopy);
+                map[c] = componentCopy;
             }
             foreach (Transform child in source.transform) CopyHierarchy(child.gameObject, copy.transform, map);
             foreach (Component c in copy.components) if (c is MonoBehaviour b) toAwake.Add(b);

@@ -227,7 +227,7 @@ namespace UnityEngine
         void Touch(string message, Collider c)
         {
             gameObject.SendMessage(message, c, SendMessageOptions.DontRequireReceiver);
-            c.gameObject.SendMessage(message, (Collider)this, SendMessageOptions.DontRequireReceiver);
+            c.gameObject.SendMessage(message, this, SendMessageOptions.DontRequireReceiver);
         }
     }
 
